@@ -22,7 +22,7 @@ public class Game_TimerBar : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		if((GlobalConfigObject.GetGameMode()			== GlobalConfigObject.GameMode.INFINITELEVEL))
+		if((GlobalConfigObject.GetGameMode()			== GlobalConfigObject.GameMode.INFINITY))
 		 {
             if (BasicGameLogic.inRocketHigh)
             {

@@ -80,7 +80,8 @@ public class QubeObject : MonoBehaviour
         LOADINGPOWER,
         LAUNCHING,
         CARRIED,
-        COOLDOWN
+        COOLDOWN,
+        NONE
     };
 
     //Link the qube tabbed

@@ -62,7 +62,7 @@ public class ScoreBtn : MonoBehaviour {
                     {
                         Application.LoadLevel("FacebookLogin");
                     }
-                    else if (GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.ENDLESS)
+                    else if (GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.INFINITY)
                     {
                         Application.LoadLevel("LeaderBoard");
                     }

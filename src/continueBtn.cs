@@ -61,7 +61,7 @@ public class continueBtn : MonoBehaviour {
 						SoundSystem.PlaySFX( pressSFX );
 
 						// In other modes a press only swaps the sprite and plays the sound.
-						if(GlobalConfigObject.GetGameMode() == GameMode_e.NORMAL_MODE)
+						if(GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.INFINITY)
 						{
 							Debug.Log("why");
 							BCL.showContinueContent();

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// Placeholder until "launch" writes this level.
+public static partial class Scenes
+{
+    static void RegisterAds()
+    {
+    }
+}

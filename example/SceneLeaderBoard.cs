@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// Placeholder until "online" writes this level.
+public static partial class Scenes
+{
+    static void RegisterLeaderBoard()
+    {
+    }
+}
