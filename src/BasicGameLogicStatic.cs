@@ -86,13 +86,14 @@ public partial class BasicGameLogic : MonoBehaviour
     public PuzzleProgressInfo m_PuzzleProgress = new PuzzleProgressInfo();
     /// <summary>
     /// One string per column. Each letter is one cube, listed from the bottom up in drop order.
+    /// The middle column's bottom cube is the red key with the touch hint; its tap starts the game.
     /// </summary>
     public List<string> PuzzleInfo = new List<string>
         {"RR",
          "RR",
          "RR",
          "RR",
-         "RRRGGGG",
+         "CRRGGGG",
          "RR",
          "RR",
          "RR",

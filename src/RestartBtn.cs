@@ -51,8 +51,8 @@ public class RestartBtn : MonoBehaviour
 					BasicGameLogic.SetGameCubes(0);
 					BasicGameLogic.AllQubeRollBack();
 
-					// ONEMIN submits the stored best score, CUBEWAR the current score, and PUZZLE
-					// nothing. Any other mode loads no scene, but time and music are still reset.
+					// ONEMIN submits the stored best score, CUBEWAR the current score, PUZZLE and
+					// INFINITY nothing. Any other mode loads no scene, but time and music are still reset.
 					if (GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.ONEMIN)
 					{
 						KTServer.WriteFBLeaderBoard(GlobalConfigObject.GetBestScore());
@@ -63,7 +63,8 @@ public class RestartBtn : MonoBehaviour
 						KTServer.WriteLeaderBoard(BasicGameLogic.GetCurScore());
 						Application.LoadLevel(2);
 					}
-					else if (GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.PUZZLE)
+					else if (GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.PUZZLE
+						|| GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.INFINITY)
 					{
 						Application.LoadLevel(2);				
 					}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// The ad scene: asks Chartboost for an interstitial and returns to the title once it is presented,
+/// or by itself after m_waitTime seconds.
+/// </summary>
+public class AdsLogic : MonoBehaviour
+{
+    public string m_location = "Default";
+    public float m_waitTime = 3.0f;
+
+    private bool m_bGone;
+
+    void Start()
+    {
+        m_bGone = false;
+        ChartboostAd.Instance().CacheInterstitial(m_location);
+        ChartboostAd.Instance().ShowInterstitial(m_location);
+        Invoke("GotoFrontEnd", m_waitTime);
+    }
+
+    public void GotoFrontEnd()
+    {
+        if (m_bGone)
+            return;
+
+        m_bGone = true;
+        Application.LoadLevel(1);
+    }
+}
