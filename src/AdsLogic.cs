@@ -6,16 +6,15 @@ using UnityEngine;
 /// </summary>
 public class AdsLogic : MonoBehaviour
 {
-    public string m_location = "Default";
+    const string Location = "Default";
     public float m_waitTime = 3.0f;
 
     private bool m_bGone;
 
     void Start()
     {
-        m_bGone = false;
-        ChartboostAd.Instance().CacheInterstitial(m_location);
-        ChartboostAd.Instance().ShowInterstitial(m_location);
+        ChartboostAd.Instance().CacheInterstitial(Location);
+        ChartboostAd.Instance().ShowInterstitial(Location);
         Invoke("GotoFrontEnd", m_waitTime);
     }
 

@@ -66,7 +66,7 @@ public static class GlobalConfigObject
     /// </summary>
     public static string GetFBID()
     {
-        return PlayerPrefs.HasKey("FBID") ? PlayerPrefs.GetString("FBID") : "Null";
+        return PlayerPrefs.GetString("FBID", "Null");
     }
 
     public static void SetFBID(string id)
@@ -283,7 +283,7 @@ public static class GlobalConfigObject
     /// </summary>
     public static string GetNextKey()
     {
-        string key = (long.Parse("0" + PlayerPrefs.GetString("SecurityKey")) + 1).ToString();
+        string key = (long.Parse(PlayerPrefs.GetString("SecurityKey", "0")) + 1).ToString();
         SetSecurityKey(key);
         return key;
     }

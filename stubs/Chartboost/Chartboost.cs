@@ -1,7 +1,8 @@
 // Stand-in for the Chartboost ads plug-in. Not the real plug-in: there is no ad content; an
-// interstitial that was asked to be cached can be shown once. Events are raised by a kept object
-// named "Chartboost" (made by ChartboostAd.Instance()) in the frame after the call.
+// interstitial that was asked to be cached can be shown once. Events are raised in the frame after
+// the call, from a coroutine of a kept object named "Chartboost" (made by ChartboostAd.Instance()).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -73,14 +74,12 @@ public static class ChartboostAdAgent
 }
 
 /// <summary>
-/// Interstitials, by location. Requests are answered on the next frame.
+/// Interstitials, by location. Requests are answered in the next frame.
 /// </summary>
 public class ChartboostAd : MonoBehaviour
 {
     static ChartboostAd s_instance;
     List<string> m_cached = new List<string>();
-    List<Action> m_queued = new List<Action>();
-    List<Action> m_due = new List<Action>();
 
     public static ChartboostAd Instance()
     {
@@ -98,7 +97,7 @@ public class ChartboostAd : MonoBehaviour
     public void CacheInterstitial(string location)
     {
         m_cached.Add(location);
-        m_queued.Add(() => ChartboostAdAgent.Received(location));
+        Later(() => ChartboostAdAgent.Received(location));
     }
 
     /// <summary>
@@ -107,20 +106,18 @@ public class ChartboostAd : MonoBehaviour
     /// </summary>
     public void ShowInterstitial(string location)
     {
-        if (m_cached.Remove(location)) m_queued.Add(() => ChartboostAdAgent.Shown(location));
-        else m_queued.Add(() => ChartboostAdAgent.Failed(location, "No ad cached"));
+        if (m_cached.Remove(location)) Later(() => ChartboostAdAgent.Shown(location));
+        else Later(() => ChartboostAdAgent.Failed(location, "No ad cached"));
     }
 
-    void Update()
+    void Later(Action raise)
     {
-        List<Action> due = m_due;
-        m_due = new List<Action>();
-        foreach (Action a in due) a();
+        StartCoroutine(After(raise));
     }
 
-    void LateUpdate()
+    static IEnumerator After(Action raise)
     {
-        m_due.AddRange(m_queued);
-        m_queued.Clear();
+        yield return null;
+        raise();
     }
 }

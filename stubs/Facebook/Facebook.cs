@@ -1,11 +1,13 @@
-// Stand-in for the Facebook sign-in plug-in. Not the real plug-in: the user and friends come
-// from the settings below, and every answer arrives on a later frame through a kept object.
+// Stand-in for the Facebook sign-in plug-in. Not the real plug-in: the user and friends come from
+// the settings below; every answer arrives in the next frame, from a coroutine of a kept object
+// named "Facebook".
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Facebook sign-in. Answers are queued and handed out in the frame after the request.
+/// Facebook sign-in. Every answer comes in the frame after the request.
 /// </summary>
 public class Facebook : MonoBehaviour
 {
@@ -15,8 +17,6 @@ public class Facebook : MonoBehaviour
     public static List<string> Friends = new List<string>();
 
     static Facebook s_instance;
-    List<Action> m_queued = new List<Action>();
-    List<Action> m_due = new List<Action>();
 
     public static Facebook instance
     {
@@ -36,12 +36,12 @@ public class Facebook : MonoBehaviour
     /// </summary>
     public void login(Action<bool> completionHandler)
     {
-        m_queued.Add(() => completionHandler(!string.IsNullOrEmpty(UserId)));
+        Later(() => completionHandler(!string.IsNullOrEmpty(UserId)));
     }
 
     public void getFriends(Action<List<string>> completionHandler)
     {
-        m_queued.Add(() => completionHandler(new List<string>(Friends)));
+        Later(() => completionHandler(new List<string>(Friends)));
     }
 
     /// <summary>
@@ -49,20 +49,18 @@ public class Facebook : MonoBehaviour
     /// </summary>
     public void fetchProfileImageForUserId(string userId, Action<Texture2D> completionHandler)
     {
-        m_queued.Add(() => completionHandler(string.IsNullOrEmpty(userId) ? null : new Texture2D(50, 50)));
+        Later(() => completionHandler(string.IsNullOrEmpty(userId) ? null : new Texture2D(50, 50)));
     }
 
-    void Update()
+    void Later(Action answer)
     {
-        List<Action> due = m_due;
-        m_due = new List<Action>();
-        foreach (Action a in due) a();
+        StartCoroutine(After(answer));
     }
 
-    void LateUpdate()
+    static IEnumerator After(Action answer)
     {
-        m_due.AddRange(m_queued);
-        m_queued.Clear();
+        yield return null;
+        answer();
     }
 
     public static void Reset()
@@ -70,8 +68,5 @@ public class Facebook : MonoBehaviour
         UserId = "1";
         UserName = "Player";
         Friends = new List<string>();
-        if (s_instance == null) return;
-        s_instance.m_queued.Clear();
-        s_instance.m_due.Clear();
     }
 }

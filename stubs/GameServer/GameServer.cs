@@ -115,7 +115,7 @@ public class GameServer : IDisposable
         return Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
     }
 
-    public static string WeekCode(DateTime day)
+    static string WeekCode(DateTime day)
     {
         return System.Globalization.ISOWeek.GetYear(day).ToString("0000") + System.Globalization.ISOWeek.GetWeekOfYear(day).ToString("00");
     }

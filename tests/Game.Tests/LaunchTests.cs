@@ -15,8 +15,14 @@ public class LaunchTests
         Play.Start();
         Engine.Run(1);
         Play.Tap("LoginPlayOff_ex2D");
+        return Levels(8);
+    }
+
+    /// <summary>Runs frames for the given seconds; returns the level at the start and each level loaded since.</summary>
+    public static List<string> Levels(float seconds)
+    {
         List<string> levels = new List<string> { Application.loadedLevelName };
-        for (int i = 0; i < 8 * 60; i++)
+        for (int i = (int)(seconds * 60); i > 0; i--)
         {
             Engine.Frame();
             if (levels.Last() != Application.loadedLevelName)

@@ -104,7 +104,7 @@ public class PurchaseTests
         ToIAP(server);
         Assert.All(SpecialCosts(), c => Assert.True(c > 0));
         Application.LoadLevel(4);
-        Engine.Run(0.2f);
+        Engine.Run(1.5f);
         Store.PayNextPurchase();
         Play.Tap("buy24FreeBtn_Dummy");
         DateTime end = GlobalConfigObject.GetDailyPassEndTime();
@@ -144,7 +144,7 @@ public class PurchaseTests
         using GameServer server = new GameServer();
         ToIAP(server);
         Application.LoadLevel(2);
-        Engine.Run(0.2f);
+        Engine.Run(1.5f);
         Play.Tap("explosionCubeBtn_Dummy");
         Play.Tap("iAPPortable_CloseBtn_Dummy");
         Assert.Null(GameObject.Find("Mask"));
@@ -153,6 +153,7 @@ public class PurchaseTests
         Play.Tap("explosionCubeBtn_Dummy");
         Play.Tap("iAPPortable_ShowBtn_Dummy");
         Assert.Null(GameObject.Find("Mask"));
+        Assert.NotNull(GameObject.Find("iAPPortable"));
         Play.Tap("buy10KBtn_Dummy");
         Engine.Run(0.5f);
         Assert.Equal(0, GlobalConfigObject.GetNumCubes());

@@ -68,14 +68,12 @@ public class TitleTests
     public void EveryFourthTitleEntryShowsAnAd()
     {
         LaunchTests.ToTitle();
-        for (int entry = 1; entry <= 3; entry++)
-        {
-            Application.LoadLevel(1);
-            Engine.Run(0.1f);
-            Assert.Equal(entry < 3 ? "FrontEnd" : "Ads", Application.loadedLevelName);
-        }
-        Engine.Run(0.5f);
-        Assert.Equal("FrontEnd", Application.loadedLevelName);
+        Application.LoadLevel(1);
+        Assert.Equal(new[] { "FrontEnd" }, LaunchTests.Levels(1));
+        Application.LoadLevel(1);
+        Assert.Equal(new[] { "FrontEnd" }, LaunchTests.Levels(1));
+        Application.LoadLevel(1);
+        Assert.Equal(new[] { "FrontEnd", "Ads", "FrontEnd" }, LaunchTests.Levels(0.5f));
     }
 
     [Fact]
