@@ -13,7 +13,7 @@ public static partial class Scenes
             "LeaderBoard4", "LeaderBoard4_on", "Taiwan");
     }
 
-    /// <summary>A leaderboard row: background, flag, avatar, rank, name (two lines) and score.</summary>
+    /// <summary>A leaderboard row: background, flag, avatar, rank, name (two lines) and score (tex_ex is never used).</summary>
     public static LeaderBoardContents Row(string name, float x, float y, exAtlas atlas, GameObject parent = null)
     {
         GameObject go = Obj(name, x, y, parent);
@@ -22,7 +22,6 @@ public static partial class Scenes
         row.FlagAtlas = atlas;
         row.Main = Sprite(name + "_Main", x, y, go).GetComponent<exSprite>();
         row.flag_ex = Sprite(name + "_Flag", x - 200, y, go).GetComponent<exSprite>();
-        row.tex_ex = Sprite(name + "_Tex", x - 140, y, go).GetComponent<exSprite>();
         row.avatarPlane = Obj(name + "_Avatar", x - 140, y, go);
         row.avatarPlane.AddComponent<Renderer>();
         row.rank_ex = Font(name + "_Rank", x - 250, y, "", go).GetComponent<exSpriteFont>();

@@ -13,6 +13,11 @@ public class LaunchTests
     public static List<string> ToTitle()
     {
         Play.Start();
+        return PlayToTitle();
+    }
+
+    static List<string> PlayToTitle()
+    {
         Engine.Run(1);
         Play.Tap("LoginPlayOff_ex2D");
         return Levels(8);
@@ -45,15 +50,9 @@ public class LaunchTests
     [Fact]
     public void FreeButtonOpensWithTournamentService()
     {
+        Play.Start();
         Cashplay.Client.IsAvailable = true;
-        try
-        {
-            ToTitle();
-            Assert.True(Play.Visible("freeOff_ex2D"));
-        }
-        finally
-        {
-            Cashplay.Client.Reset();
-        }
+        PlayToTitle();
+        Assert.True(Play.Visible("freeOff_ex2D"));
     }
 }

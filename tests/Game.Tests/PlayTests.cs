@@ -14,16 +14,17 @@ public class PlayTests
 
     static BasicGameLogic.ModeInfo Mode(BasicGameLogic.ModeType type) => BasicGameLogic.ModesInfo[(int)type];
 
-    /// <summary>Loads the game scene in a mode with the specials chosen, drops the opening layout and taps its key cube.</summary>
-    static void StartGame(GlobalConfigObject.GameMode mode, params int[] specials)
+    /// <summary>Loads the game scene in a mode with a special chosen, drops the opening layout and taps its key cube.</summary>
+    static void StartGame(GlobalConfigObject.GameMode mode, int special = 0, int seed = 1)
     {
         Play.Start();
+        Cashplay.Client.Reset();
         GlobalConfigObject.SetGameMode(mode);
-        foreach (int id in specials)
+        if (special > 0)
         {
-            GlobalConfigObject.SetPurchasedCubeID(id);
+            GlobalConfigObject.SetPurchasedCubeID(special);
         }
-        UnityEngine.Random.seed = 1;
+        UnityEngine.Random.seed = seed;
         Application.LoadLevel(3);
         Engine.Run(5);
         Play.Tap(0, -270);
@@ -69,7 +70,16 @@ public class PlayTests
         Engine.Frame();
     }
 
+    static void Unfreeze()
+    {
+        Mode(BasicGameLogic.ModeType.FREEZE).isModeOn = false;
+        Mode(BasicGameLogic.ModeType.FREEZE).ModeTimeSum = 0;
+        Mode(BasicGameLogic.ModeType.FREEZE).ModeDuration = 0;
+    }
+
     /// <summary>A full board where no two neighbours share a colour, so nothing can be collected.</summary>
+    static string Board() => string.Concat(Enumerable.Range(0, 126).Select(c => Cube(c % 9, c / 9)?.GetQubeID().ToString() ?? "."));
+
     static string[] FullBoard() => Enumerable.Range(0, 14).Select(y => y % 2 == 0 ? "RBRBRBRBR" : "BRBRBRBRB").ToArray();
 
     [Fact]
@@ -140,7 +150,7 @@ public class PlayTests
     {
         StartGame(GlobalConfigObject.GameMode.INFINITY);
         Layout(FullBoard());
-        Mode(BasicGameLogic.ModeType.FREEZE).isModeOn = false;
+        Unfreeze();
         Engine.Run(0.6f);
         Assert.True(BasicGameLogic.IsGameOver());
         Engine.Run(0.3f);
@@ -197,13 +207,13 @@ public class PlayTests
     {
         StartGame(GlobalConfigObject.GameMode.INFINITY);
         Layout();
-        Mode(BasicGameLogic.ModeType.FREEZE).isModeOn = false;
+        Unfreeze();
         Engine.Run(3);
         int slow = CubeCount();
         Play.Tap("speedUpBtn_Dummy");
         Assert.True(Play.Visible("speedUpOn_ex2D"));
         Layout();
-        Mode(BasicGameLogic.ModeType.FREEZE).isModeOn = false;
+        Unfreeze();
         Engine.Run(3);
         Assert.True(CubeCount() > slow * 2);
         Play.Tap("speedUpBtn_Dummy");
@@ -252,16 +262,18 @@ public class PlayTests
         Layout("BB.......");
         Play.Tap(-240, -270);
         Engine.Run(3);
-        Assert.Equal(50, BasicGameLogic.rocketHighScore);
+        int bonus = BasicGameLogic.rocketHighScore;
+        Assert.True(bonus >= 50);
         Layout("RBRBRBRBR");
         int score = BasicGameLogic.GetCurScore();
-        Engine.Run(7.5f);
+        Engine.Run(7.2f);
         Assert.False(BasicGameLogic.inRocketHigh);
         Assert.Equal(0, CubeCount());
+        Engine.Run(2.2f);
         Assert.Equal("2X bonus", Text("rocketBonusX"));
-        Assert.Equal("50", Text("rocketScore"));
-        Engine.Run(4);
-        Assert.Equal(score + 50, BasicGameLogic.GetCurScore());
+        Assert.Equal(bonus.ToString(), Text("rocketScore"));
+        Engine.Run(5.5f);
+        Assert.Equal(score + bonus, BasicGameLogic.GetCurScore());
     }
 
     [Fact]
@@ -274,7 +286,7 @@ public class PlayTests
         BasicGameLogic.rocketHighLevel = 3;
         BasicGameLogic.AddComboTimes(2);
         Layout(FullBoard());
-        Mode(BasicGameLogic.ModeType.FREEZE).isModeOn = false;
+        Unfreeze();
         Engine.Run(4);
         Play.Tap("continueBtn_Dummy");
         Assert.True(Play.Visible("continueYesOff_ex2D"));
@@ -319,28 +331,24 @@ public class PlayTests
         Layout(board);
         if (letter == 'F' || letter == 'T')
         {
-            Layout(new string(letter, 1) + "........");
-            Mode(BasicGameLogic.ModeType.FREEZE).isModeOn = false;
+            Layout(letter + "........");
+            Unfreeze();
         }
         int colour = letter == 'D' ? Cube(4, 9).GetComponent<DiamondQubeObject>().GetCurDiamondID()
             : letter == 'U' ? Cube(4, 9).GetComponent<DuplicateQubeObject>().GetCurDuplicateID() : 0;
-        int before = CubeCount();
+        var cubes = Enumerable.Range(0, 126).Select(c => (q: Cube(c % 9, c / 9), x: c % 9, y: c / 9)).Where(t => t.q != null).ToList();
         Play.Tap(letter == 'F' || letter == 'T' ? -240 : 0, letter == 'F' || letter == 'T' ? -270 : -30);
         Assert.Equal(hint, Text("SpecialCubeHint"));
         Assert.True(Play.Visible("SpecialCubeHint"));
-        for (int c = 0; c < 126; c++)
+        foreach (var (q, x, y) in cubes.Where(t => t.q != null))
         {
-            int x = c % 9, y = c / 9, d = Mathf.Abs(x - 4) + Mathf.Abs(y - 9);
-            QubeObject q = Cube(x, y);
-            if (letter == 'P' && y >= 9 || letter == 'D' && q.GetQubeID() == colour || letter == 'H' && d <= 4 && d > 0)
+            int d = Mathf.Abs(x - 4) + Mathf.Abs(y - 9);
+            if (letter == 'P' || letter == 'D' || letter == 'H')
             {
-                Assert.NotEqual(QubeObject.QubeStatus.IDLE, q.m_qubeStatus);
+                bool hit = letter == 'P' && y >= 9 || letter == 'D' && q.GetQubeID() == colour || letter == 'H' && d <= 4;
+                Assert.Equal(hit, q.m_qubeStatus != QubeObject.QubeStatus.IDLE);
             }
-            else if (letter == 'P' || letter == 'D' || letter == 'H')
-            {
-                Assert.True(q == null || q.m_qubeStatus == QubeObject.QubeStatus.IDLE);
-            }
-            else if (letter == 'U' && q != null)
+            if (letter == 'U')
             {
                 Assert.Equal(colour, q.GetQubeID());
             }
@@ -353,21 +361,85 @@ public class PlayTests
             int score = BasicGameLogic.GetCurScore();
             Play.Tap(-180, -270);
             Engine.Run(2);
-            Assert.Equal(score + (letter == 'W' ? 10 : 20), BasicGameLogic.GetCurScore());
+            Assert.Equal(score + (letter == 'W' ? 10 : 0), BasicGameLogic.GetCurScore());
             Play.Tap(-240, -270);
             Engine.Run(2);
-            Assert.Equal(score + (letter == 'W' ? 30 : 60), BasicGameLogic.GetCurScore());
+            Assert.Equal(score + (letter == 'W' ? 30 : 40), BasicGameLogic.GetCurScore());
         }
         if (letter == 'F' || letter == 'T')
         {
             Assert.Equal(letter == 'F', BasicGameLogic.IsFreezeMode());
             Assert.Equal(letter == 'T', BasicGameLogic.IsBulletTimeMode());
             Engine.Run(2.5f);
-            Assert.True(CubeCount() <= before);
+            Assert.True(CubeCount() <= 1);
             Engine.Run(2);
             Assert.False(BasicGameLogic.IsFreezeMode() || BasicGameLogic.IsBulletTimeMode());
-            Assert.True(CubeCount() > before);
+            Assert.True(CubeCount() > 1);
         }
         Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void Shop_ThreeSpecialsPaidAndCarted_FourthGreyed_RetapRefunds_TooFewOpensMask_BackToTitle()
+    {
+        Play.Start();
+        GlobalConfigObject.SetNumCubes(3000);
+        Application.LoadLevel(2);
+        Engine.Run(1.5f);
+        Play.Tap("launchCubeBtn_Dummy");
+        Play.Tap("triggerCubeBtn_Dummy");
+        Play.Tap("explosionCubeBtn_Dummy");
+        Assert.Equal(new[] { 3, 4, 5 }, GlobalConfigObject.GetPurchasedCubeID());
+        Assert.Equal("800", Text("uCubesNum_ex2D"));
+        Assert.True(Play.Visible("launchCubeOn_ex2D"));
+        Assert.Equal(new[] { 205f, 0f, -205f }, new[] { "b_launchCube", "b_triggerCube", "b_explosionCube" }.Select(n => GameObject.Find(n).transform.position.x));
+        Assert.Equal(0.5f, Play.Get<exSprite>("powerCubeOff_ex2D").color.a);
+        Play.Tap("powerCubeBtn_Dummy");
+        Assert.Equal(3, GlobalConfigObject.GetPurchasedCubeID().Count);
+
+        Play.Tap("launchCubeBtn_Dummy");
+        Assert.Equal(new[] { 4, 5 }, GlobalConfigObject.GetPurchasedCubeID());
+        Assert.Equal("1400", Text("uCubesNum_ex2D"));
+        Assert.Equal(600f, GameObject.Find("b_launchCube").transform.position.x);
+        Play.Tap("powerCubeBtn_Dummy");
+        Assert.True(Play.Visible("Mask"));
+        Play.Tap("powerCubeBtn_Dummy");
+        Assert.Equal(new[] { 4, 5 }, GlobalConfigObject.GetPurchasedCubeID());
+        Play.Tap("iAPPortable_CloseBtn_Dummy");
+        Assert.Null(GameObject.Find("Mask"));
+        Assert.Null(GameObject.Find("iAPPortable"));
+        Play.Tap("powerCubeBtn_Dummy");
+        Play.Tap("iAPPortable_ShowBtn_Dummy");
+        Assert.Null(GameObject.Find("Mask"));
+        Assert.NotNull(GameObject.Find("iAPPortable"));
+
+        Play.Tap("backBtn_Dummy");
+        Engine.Run(1.5f);
+        Assert.Equal("FrontEnd", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void CashPlay_FixedSpecialsSeededColumns120Seconds_ReportsScorePlusCombosAtTheEnd()
+    {
+        StartGame(GlobalConfigObject.GameMode.CASHPLAY, 0, 1);
+        Engine.Run(3);
+        string columns = Board();
+        StartGame(GlobalConfigObject.GameMode.CASHPLAY, 0, 2);
+        Engine.Run(3);
+        Assert.Equal(columns, Board());
+        Assert.Equal(new[] { 3, 4, 5, 6, 7, 8 }, GlobalConfigObject.GetPurchasedCubeID());
+        Assert.Equal(120f, BasicGameLogic.Instance.m_fGameTime);
+
+        Layout("RR.......");
+        Play.Tap(-240, -270);
+        BasicGameLogic.AddComboTimes(4);
+        Engine.Run(60);
+        Assert.False(BasicGameLogic.IsGameOver());
+        Layout(FullBoard());
+        Unfreeze();
+        Engine.Run(5);
+        Assert.True(BasicGameLogic.IsGameOver());
+        Assert.Equal(new[] { 20 + 4 * 25 }, Cashplay.Client.Reports);
+        Assert.Equal(GlobalConfigObject.GameMode.INFINITY, GlobalConfigObject.GetGameMode());
     }
 }

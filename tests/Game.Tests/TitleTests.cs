@@ -79,13 +79,13 @@ public class TitleTests
     [Fact]
     public void FailedAdAsksAdMobAndAdsSceneReturnsAfterItsWait()
     {
-        ChartboostAdAgent.Reset();
-        AdmobAd.Reset();
         LaunchTests.ToTitle();
+        // Nothing is cached for this request, so the stand-in reports a failed interstitial.
         ChartboostAd.Instance().ShowInterstitial("Default");
         Engine.Run(0.1f);
         Assert.Equal(1, AdmobAd.Instance().InterstitialRequests);
 
+        // With no listener the next interstitial is never seen to appear.
         Play.Get<ChartboostAdListener>("ChartboostAdListener").enabled = false;
         GlobalConfigObject.AdCountDown = 1;
         Application.LoadLevel(1);
