@@ -72,11 +72,11 @@ public static class Program
         {
             exSpriteFont font = go.GetComponent<exSpriteFont>();
             Vector3 p = go.transform.position;
-            if (font != null)
+            if (font != null && font.text != "")
             {
                 Console.WriteLine("  text   " + go.name + " \"" + font.text + "\"");
             }
-            else if (go.GetComponent<exSprite>() != null)
+            else if (font == null && go.GetComponent<exSprite>() != null)
             {
                 Console.WriteLine("  sprite " + go.name + " " + p.x.ToString(CultureInfo.InvariantCulture) + " " + p.y.ToString(CultureInfo.InvariantCulture));
             }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -120,8 +119,7 @@ public static partial class Scenes
         logic.TargetHint = Effect("TargetHint", 0);
         logic.TargetHint.AddComponent<exSprite>();
 
-        GameObject cube = Cube("Qube", clip);
-        logic.QubePrefab = cube;
+        logic.QubePrefab = Cube("Qube", clip);
         logic.PyramidQubePerfab = Cube("PyramidQube", clip);
         PyramidQubeObject pyramid = logic.PyramidQubePerfab.AddComponent<PyramidQubeObject>();
         pyramid.m_launchEffect = Effect("LaunchEffect", 1);

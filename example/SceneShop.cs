@@ -61,7 +61,7 @@ public static partial class Scenes
         foreach (bool show in new[] { true, false })
         {
             GameObject btn = MenuButton(show ? "iAPPortable_ShowBtn_Dummy" : "iAPPortable_CloseBtn_Dummy",
-                show ? "buyMore" : "close", 0, show ? -40 : -150, mask);
+                show ? "buyMore" : "close", 0, show ? -230 : -340, mask);
             iAPPortable_ShowBtn handler = btn.AddComponent<iAPPortable_ShowBtn>();
             handler.Show = show;
             handler.Manager = portable;

@@ -102,7 +102,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>Hits the nearest (smallest z) enabled BoxCollider on an active scene object containing the ray's x/y.</summary>
+        /// <summary>Hits the nearest (smallest z) enabled BoxCollider on an active scene object, not wholly behind the ray's origin, containing the ray's x/y.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default(RaycastHit);
@@ -114,7 +114,8 @@ namespace UnityEngine
                 {
                     if (!(c is BoxCollider b) || !b.enabled) continue;
                     Vector3 s = go.transform.lossyScale, p = go.transform.position + Transform.Map(b.center, s, (x, y) => x * y);
-                    if (Math.Abs(ray.origin.x - p.x) <= Math.Abs(b.size.x * s.x) / 2 && Math.Abs(ray.origin.y - p.y) <= Math.Abs(b.size.y * s.y) / 2 && p.z < best)
+                    if (Math.Abs(ray.origin.x - p.x) <= Math.Abs(b.size.x * s.x) / 2 && Math.Abs(ray.origin.y - p.y) <= Math.Abs(b.size.y * s.y) / 2 && p.z < best
+                        && p.z + Math.Abs(b.size.z * s.z) / 2 >= ray.origin.z)
                     {
                         best = p.z;
                         hitInfo = new RaycastHit(b);

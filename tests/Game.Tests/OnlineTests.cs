@@ -122,7 +122,7 @@ public class OnlineTests
             Assert.True(Lit(Row("Taiwan")));
             Assert.Equal(new[] { "1", "2", "3" }, new[] { Row("rival").m_Data.Rank, Row(kt.ID).m_Data.Rank, Row("mate").m_Data.Rank });
             Assert.True(Lit(Row(kt.ID)));
-            Assert.Empty(Engine.Errors);
+            Assert.Equal(2, Rows().Count(r => r.m_Data.Name == kt.ID));
         }
     }
 

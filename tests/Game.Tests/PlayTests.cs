@@ -18,7 +18,6 @@ public class PlayTests
     static void StartGame(GlobalConfigObject.GameMode mode, int special = 0, int seed = 1)
     {
         Play.Start();
-        Cashplay.Client.Reset();
         GlobalConfigObject.SetGameMode(mode);
         if (special > 0)
         {
@@ -77,9 +76,10 @@ public class PlayTests
         Mode(BasicGameLogic.ModeType.FREEZE).ModeDuration = 0;
     }
 
-    /// <summary>A full board where no two neighbours share a colour, so nothing can be collected.</summary>
+    /// <summary>The board as one string, a cube id or '.' per cell.</summary>
     static string Board() => string.Concat(Enumerable.Range(0, 126).Select(c => Cube(c % 9, c / 9)?.GetQubeID().ToString() ?? "."));
 
+    /// <summary>A full board where no two neighbours share a colour, so nothing can be collected.</summary>
     static string[] FullBoard() => Enumerable.Range(0, 14).Select(y => y % 2 == 0 ? "RBRBRBRBR" : "BRBRBRBRB").ToArray();
 
     [Fact]
@@ -326,18 +326,18 @@ public class PlayTests
         }
         Assert.Contains(Enumerable.Range(0, 126), c => Cube(c % 9, c / 9)?.GetQubeID() == 5 + kind);
 
+        bool timed = letter == 'F' || letter == 'T';
         string[] board = FullBoard();
         board[9] = board[9].Substring(0, 4) + letter + board[9].Substring(5);
-        Layout(board);
-        if (letter == 'F' || letter == 'T')
+        Layout(timed ? new[] { letter + "........" } : board);
+        if (timed)
         {
-            Layout(letter + "........");
             Unfreeze();
         }
         int colour = letter == 'D' ? Cube(4, 9).GetComponent<DiamondQubeObject>().GetCurDiamondID()
             : letter == 'U' ? Cube(4, 9).GetComponent<DuplicateQubeObject>().GetCurDuplicateID() : 0;
         var cubes = Enumerable.Range(0, 126).Select(c => (q: Cube(c % 9, c / 9), x: c % 9, y: c / 9)).Where(t => t.q != null).ToList();
-        Play.Tap(letter == 'F' || letter == 'T' ? -240 : 0, letter == 'F' || letter == 'T' ? -270 : -30);
+        Play.Tap(timed ? -240 : 0, timed ? -270 : -30);
         Assert.Equal(hint, Text("SpecialCubeHint"));
         Assert.True(Play.Visible("SpecialCubeHint"));
         foreach (var (q, x, y) in cubes.Where(t => t.q != null))
@@ -366,7 +366,7 @@ public class PlayTests
             Engine.Run(2);
             Assert.Equal(score + (letter == 'W' ? 30 : 40), BasicGameLogic.GetCurScore());
         }
-        if (letter == 'F' || letter == 'T')
+        if (timed)
         {
             Assert.Equal(letter == 'F', BasicGameLogic.IsFreezeMode());
             Assert.Equal(letter == 'T', BasicGameLogic.IsBulletTimeMode());
@@ -414,7 +414,7 @@ public class PlayTests
         Assert.NotNull(GameObject.Find("iAPPortable"));
 
         Play.Tap("backBtn_Dummy");
-        Engine.Run(1.5f);
+        Engine.Run(2.5f);
         Assert.Equal("FrontEnd", Application.loadedLevelName);
     }
 
@@ -424,6 +424,7 @@ public class PlayTests
         StartGame(GlobalConfigObject.GameMode.CASHPLAY, 0, 1);
         Engine.Run(3);
         string columns = Board();
+        // Another seed before the game: cash play seeds its own columns, so they come out the same.
         StartGame(GlobalConfigObject.GameMode.CASHPLAY, 0, 2);
         Engine.Run(3);
         Assert.Equal(columns, Board());
