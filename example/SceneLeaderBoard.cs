@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Level 5, LeaderBoard: the camera with LeaderBoardLogic, the row prefab it copies for each entry, and the back
-/// button (a QuitBtn, back to the title).
+/// Level 5, LeaderBoard: the camera with LeaderBoardLogic, the row prefab it copies for each entry, the back
+/// button (a QuitBtn, back to the title) and the LoginFBBtn_Dummy that LeaderBoardCS.AddFriend finds.
 /// </summary>
 public static partial class Scenes
 {
@@ -19,8 +19,10 @@ public static partial class Scenes
         LeaderBoardLogic logic = cam.AddComponent<LeaderBoardLogic>();
 
         GameObject prefab = Engine.CreatePrefab("LeaderBoardRow");
-        prefab.transform.position = new Vector3(0, 400, 0);
         logic.m_rowPrefab = Row("Row", 0, 400, RowAtlas(), prefab).gameObject;
+
+        // LeaderBoardCS.AddFriend marks this button's Ready2 in whichever scene it finishes; here nothing waits on it.
+        Obj("LoginFBBtn_Dummy", 0, 0).AddComponent<LoginFBBtn>();
 
         GameObject back = Obj("quitBtn_Dummy", 0, -500);
         back.AddComponent<BoxCollider>().size = new Vector3(200, 80, 1);
