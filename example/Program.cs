@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The start: does the engine's part. Starts the gateway server stand-in, loads level 0 and reads typed commands
-/// (tap X Y, key NAME, wait S, seed N, show, board, quit) until quit or the end of input.
+/// (tap X Y, swipe X1 Y1 X2 Y2, key NAME, wait S, seed N, show, board, quit) until quit or the end of input.
 /// </summary>
 public static class Program
 {
@@ -30,6 +30,10 @@ public static class Program
                         Engine.Tap(Num(w[1]), Num(w[2]));
                         Engine.Run(0.05f);
                         break;
+                    case "swipe":
+                        Engine.Swipe(Num(w[1]), Num(w[2]), Num(w[3]), Num(w[4]));
+                        Engine.Run(0.05f);
+                        break;
                     case "key":
                         Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
                         Engine.Frame();
@@ -49,7 +53,7 @@ public static class Program
                     case "quit":
                         return;
                     default:
-                        Console.WriteLine("commands: tap X Y, key NAME, wait S, seed N, show, board, quit");
+                        Console.WriteLine("commands: tap X Y, swipe X1 Y1 X2 Y2, key NAME, wait S, seed N, show, board, quit");
                         break;
                 }
             }

@@ -44,7 +44,11 @@ namespace UnityEngine
 
         public static GameObject CreatePrefab(string name) => new GameObject(name, true);
 
-        public static void Tap(float x, float y) => Input.taps.Enqueue(new Vector3(x + Screen.width / 2f, y + Screen.height / 2f, 0));
+        public static void Tap(float x, float y) => Swipe(x, y, x, y);
+
+        /// <summary>Presses the mouse at (x1, y1) for one frame and releases it at (x2, y2) the next.</summary>
+        public static void Swipe(float x1, float y1, float x2, float y2) =>
+            Input.taps.Enqueue((new Vector3(x1 + Screen.width / 2f, y1 + Screen.height / 2f, 0), new Vector3(x2 + Screen.width / 2f, y2 + Screen.height / 2f, 0)));
 
         public static void Key(KeyCode key) => Input.pendingKeys.Add(key);
 

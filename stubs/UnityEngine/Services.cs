@@ -18,7 +18,8 @@ namespace UnityEngine
     /// <summary>Input state of the current frame, the same for every script; Engine.Tap and Engine.Key feed it.</summary>
     public static class Input
     {
-        internal static readonly Queue<Vector3> taps = new Queue<Vector3>();
+        internal static readonly Queue<(Vector3 down, Vector3 up)> taps = new Queue<(Vector3, Vector3)>();
+        static Vector3 release;
         internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
         static bool down, held, up;
 
@@ -32,10 +33,11 @@ namespace UnityEngine
             {
                 held = false;
                 up = true;
+                mousePosition = release;
             }
             else if (taps.Count > 0)
             {
-                mousePosition = taps.Dequeue();
+                (mousePosition, release) = taps.Dequeue();
                 down = held = true;
             }
         }

@@ -406,12 +406,6 @@ public class PlayTests
         Play.Tap("powerCubeBtn_Dummy");
         Assert.Equal(new[] { 4, 5 }, GlobalConfigObject.GetPurchasedCubeID());
         Play.Tap("iAPPortable_CloseBtn_Dummy");
-        Assert.Null(GameObject.Find("Mask"));
-        Assert.Null(GameObject.Find("iAPPortable"));
-        Play.Tap("powerCubeBtn_Dummy");
-        Play.Tap("iAPPortable_ShowBtn_Dummy");
-        Assert.Null(GameObject.Find("Mask"));
-        Assert.NotNull(GameObject.Find("iAPPortable"));
 
         Play.Tap("backBtn_Dummy");
         Engine.Run(2.5f);

@@ -48,6 +48,12 @@ public class TitleTests
         Play.Tap(0, 0);
         Engine.Run(0.6f);
         Assert.Equal(1, tutorial.pageIndex);
+        Engine.Swipe(0, 0, 200, 0);
+        Engine.Run(0.6f);
+        Assert.Equal(0, tutorial.pageIndex);
+        Engine.Swipe(200, 0, 0, 0);
+        Engine.Run(0.6f);
+        Assert.Equal(1, tutorial.pageIndex);
         Play.Tap("More_Up");
         Engine.Run(0.6f);
         Assert.Equal(0, tutorial.pageIndex);
