@@ -59,7 +59,8 @@ public class KtServer : MonoBehaviour
     /// </summary>
     IEnumerator DoLogin()
     {
-        GetComponent<arcaletLogin>().Login();
+        if (string.IsNullOrEmpty(GlobalConfigObject.GetSysAcc()))
+            GetComponent<arcaletLogin>().Login();
         while (string.IsNullOrEmpty(GlobalConfigObject.GetSysAcc()))
         {
             yield return new WaitForSeconds(0.1f);

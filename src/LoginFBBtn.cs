@@ -63,6 +63,7 @@ public class LoginFBBtn : MonoBehaviour
         {
             m_bTouched = false;
             Enable();
+            GameObject.Find("noBtn_Dummy").GetComponent<QuitBtn>().SetCollider(true);
             return;
         }
         GlobalConfigObject.SetFBID(Facebook.UserId);

@@ -96,6 +96,7 @@ namespace UnityEngine
             if (pendingLevel != null) Load();
         }
 
+        /// <summary>Clears every object, scene, prefab and static of the stand-ins, the others' too.</summary>
         public static void Reset()
         {
             foreach (var go in objects)
@@ -120,6 +121,12 @@ namespace UnityEngine
             Application.loadedLevelName = "";
             Offline = Verbose = QuitRequested = false;
             Language = SystemLanguage.English;
+            Store.Reset();
+            Facebook.Reset();
+            ArcaletScore.Reset();
+            ChartboostAdAgent.Reset();
+            AdmobAd.Reset();
+            Cashplay.Client.Reset();
         }
 
         /// <summary>Destroys every object not kept by DontDestroyOnLoad, builds the level, then wakes its objects.</summary>
@@ -288,14 +295,15 @@ namespace UnityEngine
 
         static bool PlainSerializable(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
 
-        /// <summary>Gives null serialized lists, arrays and [Serializable] class fields an empty instance, as Unity's serializer does.</summary>
+        /// <summary>Gives null serialized strings, lists, arrays and [Serializable] class fields an empty value, as Unity's serializer does.</summary>
         internal static void Fill(object o, int depth)
         {
             foreach (var f in Serialized(o.GetType()))
             {
                 if (f.GetValue(o) != null) continue;
                 var t = f.FieldType;
-                if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
+                if (t == typeof(string)) f.SetValue(o, "");
+                else if (t.IsArray) f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
                 else if (IsList(t)) f.SetValue(o, Activator.CreateInstance(t));
                 else if (PlainSerializable(t) && depth < 7)
                 {

@@ -88,6 +88,7 @@ namespace UnityEngine
 
         /// <summary>max is exclusive; max &lt;= min gives min.</summary>
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (max - min) * (float)rng.NextDouble();
+        /// <summary>max is inclusive.</summary>
+        public static float Range(float min, float max) => min + (max - min) * (float)(rng.Next(int.MaxValue) / (double)(int.MaxValue - 1));
     }
 }

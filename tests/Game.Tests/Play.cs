@@ -14,12 +14,6 @@ public static class Play
     public static void Start(string gatewayUrl = null)
     {
         Engine.Reset();
-        Facebook.Reset();
-        ArcaletScore.Reset();
-        ChartboostAdAgent.Reset();
-        AdmobAd.Reset();
-        Cashplay.Client.Reset();
-        Store.Reset();
         GlobalConfigObject.AdCountDown = 4;
         GlobalConfigObject.BoughtSomthing = false;
         GlobalConfigObject.SetPurchasedCubeID(-1);

@@ -16,7 +16,6 @@ public class PurchaseTests
     /// <summary>Logs in with Play, then the title's shop button opens the IAP scene.</summary>
     static void ToIAP(GameServer server)
     {
-        Store.Reset();
         Play.Start(server.Url);
         Play.Tap("LoginPlayBtn_Dummy");
         Engine.Run(6);
@@ -167,7 +166,6 @@ public class PurchaseTests
     public void LoggedOutTapLogsInAndReloadsAndOfflineAsksNothing()
     {
         using GameServer server = new GameServer();
-        Store.Reset();
         Play.Start(server.Url);
         Application.LoadLevel(4);
         Engine.Run(0.2f);
