@@ -28,7 +28,6 @@ public static partial class Scenes
         play.AddComponent<BoxCollider>().size = new Vector3(300, 120, 1);
         LoginPlayBtn btn = play.AddComponent<LoginPlayBtn>();
         btn.uiCamera = uiCamera;
-        btn.GotoTestingScene = "";
         Sprite("LoginPlayOff_ex2D", 0, -300, play);
         Sprite("LoginPlayOn_ex2D", 0, -300, play);
     }
