@@ -20,30 +20,36 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(CultureInfo.InvariantCulture));
     }
 
-    /// <summary>POSTs the form (application/x-www-form-urlencoded) on a background task.</summary>
+    /// <summary>
+    /// POSTs the form (application/x-www-form-urlencoded) on a background task. Requests go out one after another in
+    /// the order they were made, so the server sees the game's security keys in the order the game used them.
+    /// </summary>
     public sealed class WWW
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+        static Task last = Task.CompletedTask;
         internal readonly Task task;
 
         public WWW(string url, WWWForm form)
         {
-            task = Task.Run(async () =>
+            task = last = last.ContinueWith(_ => Send(url, form)).Unwrap();
+        }
+
+        async Task Send(string url, WWWForm form)
+        {
+            try
             {
-                try
+                using (var r = await http.PostAsync(url, new FormUrlEncodedContent(form.fields)))
                 {
-                    using (var r = await http.PostAsync(url, new FormUrlEncodedContent(form.fields)))
-                    {
-                        text = await r.Content.ReadAsStringAsync();
-                        error = r.IsSuccessStatusCode ? "" : (int)r.StatusCode + " " + r.ReasonPhrase;
-                    }
+                    text = await r.Content.ReadAsStringAsync();
+                    error = r.IsSuccessStatusCode ? "" : (int)r.StatusCode + " " + r.ReasonPhrase;
                 }
-                catch (Exception e)
-                {
-                    text = "";
-                    error = e.Message;
-                }
-            });
+            }
+            catch (Exception e)
+            {
+                text = "";
+                error = e.Message;
+            }
         }
 
         public bool isDone => task.IsCompleted;
