@@ -1751,8 +1751,8 @@ public partial class BasicGameLogic : MonoBehaviour {
         inRocketHigh = true;
         rocketHighTimePass = 0.0f;
         rocketHighEnergy = 0;
-        // The wave number goes up here, at the start, so the multiplier in IncreaseGameScore uses
-        // the next wave.
+        // The wave number goes up here, at the start, so IncreaseGameScore uses the wave before it,
+        // the multiplier shown.
         rocketHighLevel++;
     }
 
@@ -1813,7 +1813,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
                 if (inRocketHigh)
                 {
-                    rocketHighScore += (int)(point * (rocketTimeScore + rocketHighLevel * 0.5f));
+                    rocketHighScore += (int)(point * (rocketTimeScore + (rocketHighLevel - 1) * 0.5f));
                 }
 
                 accumulateScoreSinceRocketHigh += point;

@@ -68,7 +68,7 @@ public class ComboBonusFont : MonoBehaviour
                 phase3 = true;
                 BasicGameLogic.ShowGameTimeoutMenuEnd();
                 phase5 = true;
-                BasicGameLogic.UpdateGameScore();
+                BasicGameLogic.UpdateGameScore(true);
             }
             // The score dummy is pinned in place every frame while the sequence runs.
             ScoreDummy.transform.position = new Vector3(0, -130, 100.0f);;

@@ -67,7 +67,8 @@ public class GameOverBehaviour : MonoBehaviour {
                     m_Time = 0.0f;
 
                     // An empty row ends the sweep, so rows below a gap stay untouched; the combo
-                    // bonus display then takes over.
+                    // bonus display then takes over (in cash play the report, which adds the
+                    // combos itself).
                     if (bIfUpdate == true)
                         m_updateY--;
                     else
@@ -75,7 +76,15 @@ public class GameOverBehaviour : MonoBehaviour {
                         m_updateY = BasicGameLogic.NUM_OF_ROW - 1;
                         m_bEnable = false;
 
-                        comboBonusFont.StartShow();
+                        if (GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.CASHPLAY)
+                        {
+                            BasicGameLogic.ShowGameTimeoutMenu();
+                            BasicGameLogic.Instance.EndCashplay();
+                        }
+                        else
+                        {
+                            comboBonusFont.StartShow();
+                        }
                     }
                 }
             }

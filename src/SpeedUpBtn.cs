@@ -41,6 +41,10 @@ public class SpeedUpBtn : MonoBehaviour
 
     public void Touched()
     {
+        // After game over, speed-up can no longer be toggled.
+        if (BasicGameLogic.IsGameOver())
+            return;
+
         BasicGameLogic.SetSpeedUp(!BasicGameLogic.IsSpeedUp());
         Enable();
         SoundSystem.PlaySFX(pressSFX);

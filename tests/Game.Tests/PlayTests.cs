@@ -163,6 +163,8 @@ public class PlayTests
         Engine.Run(1.6f);
         Assert.Equal(0f, Time.timeScale);
         Assert.All(new[] { "gameOver_ex2D", "continueOff_ex2D", "scoreOff_ex2D", "restartOff_ex2D" }, n => Assert.True(Play.Visible(n)));
+        Play.Tap("speedUpBtn_Dummy");
+        Assert.False(BasicGameLogic.IsSpeedUp());
     }
 
     [Fact]
@@ -170,7 +172,7 @@ public class PlayTests
     {
         StartGame(GlobalConfigObject.GameMode.ONEMIN);
         Layout("RBRBRBRBR", "BRBRBRBRB");
-        BasicGameLogic.AddComboTimes(4);
+        BasicGameLogic.AddComboTimes(44);
         Engine.Run(50);
         Assert.False(BasicGameLogic.IsGameOver());
         Engine.Run(10);
@@ -178,12 +180,13 @@ public class PlayTests
         Engine.Run(0.2f);
         Assert.StartsWith("CoolDown", Cube(0, 13).renderer.material.name);
         Engine.Run(2);
-        Assert.Equal("100", Text("comboBonus"));
-        Assert.Equal("100", Text("score_ex2D"));
+        Assert.Equal("1100", Text("comboBonus"));
+        Assert.Equal("1100", Text("score_ex2D"));
         Assert.True(Play.Visible("scoreOff_ex2D"));
         Assert.Equal(new Vector3(0, -130, 100), GameObject.Find("scoreBtn_Dummy").transform.position);
-        Assert.Equal(100, GlobalConfigObject.GetBestScore());
-        Assert.Equal(4, GlobalConfigObject.GetCombo());
+        Assert.Equal(1100, GlobalConfigObject.GetBestScore());
+        Assert.Equal(1, GlobalConfigObject.GetGreatScoreTimes());
+        Assert.Equal(44, GlobalConfigObject.GetCombo());
         Assert.Equal("1", GlobalConfigObject.GameTimesString());
     }
 
@@ -260,10 +263,12 @@ public class PlayTests
         Assert.Equal("bonus 2X", Text("rocketBonus"));
 
         Layout("BB.......");
+        int points = BasicGameLogic.GetCurScore(), before = BasicGameLogic.rocketHighScore;
         Play.Tap(-240, -270);
         Engine.Run(3);
         int bonus = BasicGameLogic.rocketHighScore;
         Assert.True(bonus >= 50);
+        Assert.Equal((BasicGameLogic.GetCurScore() - points) * 2, bonus - before);
         Layout("RBRBRBRBR");
         int score = BasicGameLogic.GetCurScore();
         Engine.Run(7.2f);
@@ -413,7 +418,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void CashPlay_FixedSpecialsSeededColumns120Seconds_ReportsScorePlusCombosAtTheEnd()
+    public void CashPlay_FixedSpecialsSeededColumns_TimeOutAfter120SecondsReportsScorePlusCombosOnce()
     {
         StartGame(GlobalConfigObject.GameMode.CASHPLAY, 0, 1);
         Engine.Run(3);
@@ -428,12 +433,10 @@ public class PlayTests
         Layout("RR.......");
         Play.Tap(-240, -270);
         BasicGameLogic.AddComboTimes(4);
-        Engine.Run(60);
+        Engine.Run(110);
         Assert.False(BasicGameLogic.IsGameOver());
-        Layout(FullBoard());
-        Unfreeze();
-        Engine.Run(5);
-        Assert.True(BasicGameLogic.IsGameOver());
+        Engine.Run(10);
+        Assert.True(Play.Visible("timeOut_ex2D"));
         Assert.Equal(new[] { 20 + 4 * 25 }, Cashplay.Client.Reports);
         Assert.Equal(GlobalConfigObject.GameMode.INFINITY, GlobalConfigObject.GetGameMode());
     }
