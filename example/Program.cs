@@ -13,7 +13,7 @@ public static class Program
     {
         Engine.Verbose = args.Contains("-v");
         Engine.PrefsFile = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.txt";
-        using (GameServer server = new GameServer())
+        using (GameServer server = new GameServer(Engine.PrefsFile + ".server"))
         {
             Scenes.Start(server.Url);
             string line;

@@ -55,12 +55,12 @@ public class KtServer : MonoBehaviour
     }
 
     /// <summary>
-    /// Without a stored system account, arcaletLogin first gets one from the account service.
+    /// arcaletLogin launches its session, first getting a system account from the account service
+    /// when none is stored.
     /// </summary>
     IEnumerator DoLogin()
     {
-        if (string.IsNullOrEmpty(GlobalConfigObject.GetSysAcc()))
-            GetComponent<arcaletLogin>().Login();
+        GetComponent<arcaletLogin>().Login();
         while (string.IsNullOrEmpty(GlobalConfigObject.GetSysAcc()))
         {
             yield return new WaitForSeconds(0.1f);

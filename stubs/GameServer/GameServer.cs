@@ -1,5 +1,5 @@
 // Stand-in for the game's gateway server (players, cube counts, friends and weekly leaderboards, spoken as XML
-// over HTTP POST). It is a stand-in: everything lives in memory for the life of the object.
+// over HTTP POST). It is a stand-in: everything lives in memory, and in a JSON file of its players when one is given.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +9,7 @@ using System.Net.Sockets;
 using System.Security;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using System.Xml.Linq;
 
@@ -46,12 +47,21 @@ public class GameServer : IDisposable
         public bool Mine;
     }
 
+    static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true };
+
     readonly HttpListener m_listener = new HttpListener();
     readonly Dictionary<string, Player> m_players = new Dictionary<string, Player>();
     readonly Random m_random = new Random();
+    readonly string m_file;
 
-    public GameServer()
+    /// <summary>With a file, the players are loaded from it when it exists and written to it after each request.</summary>
+    public GameServer(string file = null)
     {
+        m_file = file;
+        if (file != null && File.Exists(file))
+        {
+            m_players = JsonSerializer.Deserialize<Dictionary<string, Player>>(File.ReadAllText(file), Json);
+        }
         TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -95,6 +105,10 @@ public class GameServer : IDisposable
                 try
                 {
                     reply = Answer(form.GetValueOrDefault("xml", ""), form.GetValueOrDefault("psc", ""));
+                    if (m_file != null)
+                    {
+                        File.WriteAllText(m_file, JsonSerializer.Serialize(m_players, Json));
+                    }
                 }
                 catch (Exception e)
                 {

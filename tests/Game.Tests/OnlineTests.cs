@@ -185,8 +185,11 @@ public class OnlineTests
             Assert.NotNull(Value(refused, "SK"));
             Assert.Equal("0", Value(Ask(server, "p", "<Command>GetCubes</Command>"), "Cubes"));
 
-            // A stale key gets a fresh SK, and the game's retry then succeeds.
+            // A stale key gets a fresh SK and nothing is done; the game's retry with the next key then is.
             KtServer kt = LogIn(server);
+            XMLNode stale = Post(server, Body(kt.ID, "<Command>UpdateCubes</Command><Cubes>9</Cubes>", 1));
+            Assert.NotNull(Value(stale, "SK"));
+            Assert.Null(Value(stale, "Cubes"));
             GlobalConfigObject.SetSecurityKey("0");
             kt.UpdateCubeNum(77);
             Engine.Run(0.2f);
@@ -222,20 +225,47 @@ public class OnlineTests
     {
         using (var server = new GameServer())
         {
-            LogIn(server);
+            // A returning player: the account is stored before Play.
+            Play.Start(server.Url);
+            GlobalConfigObject.SetSysAcc("me");
+            GlobalConfigObject.SetSysPw("pw");
+            Play.Tap("LoginPlayBtn_Dummy");
+            Engine.Run(6);
+            Assert.Equal("me", GlobalConfigObject.GetSysAcc());
             var rival = new ArcaletGame("rival", "pw", "", "", null);
             rival.STALaunch();
             rival.EventDispatcher();
             ArcaletScore.CommitLeaderBoard(rival, "YOUR_LEADERBOARD_GUID", 0, "900", (c, t) => { }, "t");
             rival.EventDispatcher();
             arcaletLogin arcalet = Play.Get<arcaletLogin>("ktServerMgr_Dummy");
+            arcalet.WriteLeaderBoard(1000);
+            Engine.Run(0.1f);
             arcalet.WriteLeaderBoard(500);
             Engine.Run(0.1f);
             arcalet.LoadLeaderBoard();
             Engine.Run(0.1f);
             Assert.True(arcalet.IsLeaderBoardWrited() && arcalet.IsLeaderBoardLoaded());
-            Assert.Equal("2", arcalet.GetBestRankStr());
-            Assert.Equal("2", arcalet.GetGlobalRankStr());
+            Assert.Equal("1", arcalet.GetBestRankStr());
+            Assert.Equal("3", arcalet.GetGlobalRankStr());
+        }
+    }
+
+    [Fact]
+    public void RefusedFacebookLoginKeepsNoIdAndBackReturnsToTitle()
+    {
+        using (var server = new GameServer())
+        {
+            LogIn(server);
+            Facebook.UserId = "";
+            GlobalConfigObject.SetGameMode(GlobalConfigObject.GameMode.ONEMIN);
+            PressScore();
+            Play.Tap("LoginFBBtn_Dummy");
+            Engine.Run(1);
+            Assert.Equal("Null", GlobalConfigObject.GetFBID());
+            Assert.Equal("FacebookLogin", Application.loadedLevelName);
+            Play.Tap("noBtn_Dummy");
+            Engine.Run(2);
+            Assert.Equal("FrontEnd", Application.loadedLevelName);
         }
     }
 }
