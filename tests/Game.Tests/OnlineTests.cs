@@ -35,10 +35,15 @@ public class OnlineTests
     static void Score(GameServer server, string id, string mode, int score) =>
         Ask(server, id, "<Command>UpdateRecord</Command><Mode>" + mode + "</Mode><Score>" + score + "</Score>");
 
-    /// <summary>Play on level 0, then on to the title (by way of the Ads scene).</summary>
-    static KtServer LogIn(GameServer server)
+    /// <summary>Play on level 0, then on to the title (by way of the Ads scene); a returning player's account is stored first.</summary>
+    static KtServer LogIn(GameServer server, string account = null)
     {
         Play.Start(server.Url);
+        if (account != null)
+        {
+            GlobalConfigObject.SetSysAcc(account);
+            GlobalConfigObject.SetSysPw("pw");
+        }
         Play.Tap("LoginPlayBtn_Dummy");
         Engine.Run(6);
         return Play.Get<KtServer>("ktServerMgr_Dummy");
@@ -225,12 +230,7 @@ public class OnlineTests
     {
         using (var server = new GameServer())
         {
-            // A returning player: the account is stored before Play.
-            Play.Start(server.Url);
-            GlobalConfigObject.SetSysAcc("me");
-            GlobalConfigObject.SetSysPw("pw");
-            Play.Tap("LoginPlayBtn_Dummy");
-            Engine.Run(6);
+            LogIn(server, "me");
             Assert.Equal("me", GlobalConfigObject.GetSysAcc());
             var rival = new ArcaletGame("rival", "pw", "", "", null);
             rival.STALaunch();
