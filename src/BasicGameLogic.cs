@@ -455,9 +455,9 @@ public partial class BasicGameLogic : MonoBehaviour {
         s_SpeedUpValue = m_fSpeedUpValue;
         m_loadingCubes = 0;
 
-        // hideContinueContent also calls ShowGameOverMenu, so the game-over menu is hidden again
-        // on the next line.
-        hideContinueContent();
+        // Only the continue content is hidden here: hideContinueContent would also show the
+        // game-over menu, which counts a great score for a continued score above 1000.
+        m_ContinueContent.SetActive(false);
         BasicGameLogic.HideGameOverMenu();
         m_continueBtnGUI.GetComponent<continueBtn>().Disable();
         m_restartBtnGUI.GetComponent<RestartBtn>().Disable();
@@ -1115,7 +1115,7 @@ public partial class BasicGameLogic : MonoBehaviour {
     /// </summary>
     public static float GetHeightestIdleCubeRate()
     {
-        int go = NUM_OF_ROW - 1;
+        int go = NUM_OF_ROW;
 
         for (int i = 0; i < NUM_OF_COL; ++i)
         {
@@ -2077,8 +2077,10 @@ public partial class BasicGameLogic : MonoBehaviour {
             return;
         }
 
+        // ProduceQube, which runs the production clock, returns at once in puzzle mode, so the
+        // clock is run here.
         if (GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.PUZZLE)
-            return;
+            g_fTime += Time.deltaTime;
 
         if (ModesInfo[(int)ModeType.FREEZE].isModeOn)
         {
@@ -2338,11 +2340,11 @@ public partial class BasicGameLogic : MonoBehaviour {
     }
 
     /// <summary>
-    /// Leaving the app during a cash game forfeits it.
+    /// Leaving the app during a cash game forfeits it; coming back does not.
     /// </summary>
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
-        if (GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.CASHPLAY)
+        if (pauseStatus && GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.CASHPLAY)
             Cashplay.Client.ForfeitGame();
     }
 

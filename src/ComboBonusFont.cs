@@ -87,6 +87,7 @@ public class ComboBonusFont : MonoBehaviour
             {
                 scoreN.text = "0";
             }
+            BasicGameLogic.IncreaseGameScore(point);
             if (addScorePassTime / addScoreTime > 1.0f)
             {
                 GlobalConfigObject.SetCurScore(BasicGameLogic.GetCurScore());
@@ -97,7 +98,6 @@ public class ComboBonusFont : MonoBehaviour
                 BasicGameLogic.UpdateGameScore();
 
             }
-            BasicGameLogic.IncreaseGameScore(point);
         }
     }        
 

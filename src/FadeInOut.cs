@@ -14,7 +14,7 @@ public class FadeInOut : MonoBehaviour
 		NONE,
 	}
 	
-	private float m_Time;
+	private static float m_Time;
 	private static float m_fadeTime=1.0f;
 	private static GUITexture m_fadePlanGUITex;
 	
@@ -137,6 +137,7 @@ public class FadeInOut : MonoBehaviour
 		m_fadeOP=FadeOp.FADEIN;
 		m_fadeColor=fadeColor;
 		m_fadeTime=fadeTime;
+		m_Time=0;
     }
 	
 	public static void FadeOut(Color fadeColor,float fadeTime,bool forceUpdate=false)
@@ -147,6 +148,7 @@ public class FadeInOut : MonoBehaviour
 		m_fadeOP=FadeOp.FADEOUT;
 		m_fadeColor=fadeColor;
 		m_fadeTime=fadeTime;
+		m_Time=0;
 	}
 	
 		

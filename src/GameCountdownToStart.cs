@@ -92,9 +92,7 @@ public class GameCountdownToStart : MonoBehaviour {
         // is ready.
         if (BasicGameLogic.IsGameReady() == false && CorrectLaunch == true)
         {
-            // Uses the fixed step rather than the frame time, so the countdown length depends on
-            // frame rate instead of real seconds.
-            m_fTime -= Time.fixedDeltaTime;
+            m_fTime -= Time.deltaTime;
             
             if (m_fTime >= 2.0f)
             {

@@ -153,8 +153,9 @@ public class LaunchingQube : MonoBehaviour
                         ClearCarriedQubeNodeList();
 
                         // Resetting energy makes speed zero, so a relaunch must call
-                        // SetLaunchingPower again.
+                        // SetLaunchingPower again; it starts with no combos.
                         m_EnergyProps.Init();
+                        m_comboTimes = 0;
                         m_qubeObject.StopDrop();
                         return;
                     }
@@ -395,10 +396,12 @@ public class LaunchingQube : MonoBehaviour
         if (currentNode.m_qube == carriedQube)
         {
             currentNode.m_qube = null;
+            // The blocks behind the head stay carried.
+            m_carriedQubeNodeRoot = currentNode.m_nextNode;
             currentNode.m_nextNode = null;
 
-            m_carriedQubeNodeRoot = null;
-            m_carriedQubeNodeCurrent = null;
+            if (m_carriedQubeNodeRoot == null)
+                m_carriedQubeNodeCurrent = null;
         }
         // 头指点不是要去掉的节点
         else
@@ -411,15 +414,14 @@ public class LaunchingQube : MonoBehaviour
                 if (nextNode.m_qube == carriedQube)
                 {
                     nextNode.m_qube = null;
-                    // When the match is the tail the previous node still links to it; only its
-                    // qube is cleared.
+                    // A tail match is unlinked, so the previous node becomes the tail.
                     if (nextNode.m_nextNode != null)
                     {
                         currentNode.m_nextNode = nextNode.m_nextNode;
                     }
                     else
                     {
-                        nextNode.m_nextNode = null;
+                        currentNode.m_nextNode = null;
                     }
 
                     break;
@@ -428,7 +430,8 @@ public class LaunchingQube : MonoBehaviour
             }
 
             // 更新指针的位置
-            m_carriedQubeNodeCurrent = currentNode;
+            if (currentNode.m_nextNode == null)
+                m_carriedQubeNodeCurrent = currentNode;
         }
     }
 

@@ -418,9 +418,9 @@ public class LeaderBoardCS : MonoBehaviour
 			
 			if(!string.IsNullOrEmpty(key))
 			{
-				// On a key refresh only the key is stored. Unlike the other calls, no retry or
-				// callback follows, so the intro screen gets no Datecode from this attempt.
+				// On a key refresh the key is stored and the date code is asked for again.
 				GlobalConfigObject.SetSecurityKey(key);
+				CIL.GetLastWeekDateCode();
 			}
 			else
 			{
@@ -440,7 +440,7 @@ public class LeaderBoardCS : MonoBehaviour
 	
 	/// <summary>
 	/// Fetches the top 6 of the global ranking for the leaderboard screen. Both the error path and
-	/// the key-refresh path reload the full country leaderboard.
+	/// the key-refresh path ask for the global ranking again.
 	/// </summary>
 	public IEnumerator GetGlobalRankings(string ID, string Count)
 	{
@@ -469,7 +469,7 @@ public class LeaderBoardCS : MonoBehaviour
 		if (!string.IsNullOrEmpty(www.error))
 		{
 			Debug.Log(www.error);
-			ktServer.LoadCountryLeaderBoardFull();
+			ktServer.LoadGlobalLeaderBoardFull();
 		}
 		else
 		{
@@ -487,7 +487,7 @@ public class LeaderBoardCS : MonoBehaviour
 			if(!string.IsNullOrEmpty(key))
 			{
 				GlobalConfigObject.SetSecurityKey(key);
-				ktServer.LoadCountryLeaderBoardFull();
+				ktServer.LoadGlobalLeaderBoardFull();
 			}
 			else
 			{

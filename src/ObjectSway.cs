@@ -38,7 +38,7 @@ public class ObjectSway : MonoBehaviour
         else
         {
             // The 1.5f start matches 1 + m_swaySize only when m_swaySize is 0.5.
-            m_curScale = m_origScale * (1.5f - m_swaySize * ((m_Time - m_halfSwayTime) / m_swayTime));
+            m_curScale = m_origScale * (1.5f - m_swaySize * ((m_Time - m_halfSwayTime) / m_halfSwayTime));
         }
 
         transform.localScale = m_curScale;

@@ -452,6 +452,8 @@ public class QubeObject : MonoBehaviour
 				}
 			}
 		}
+		RemoveFromQubeTable();
+		BasicGameLogic.SetQubeTableGap(m_qubeTableInfo.x_idx, y_idx);
 		Destroy(gameObject);
 	}
 	

@@ -252,7 +252,7 @@ public class TurtorialLogic : MonoBehaviour {
 	/// </summary>
 	void UpdateMat()
 	{
-		if (pageIndex == 8) {
+		if (pageIndex >= 8) {
 			Up.enabled = false;
 			Down.enabled = false;
 			return;

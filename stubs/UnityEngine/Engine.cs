@@ -52,6 +52,13 @@ namespace UnityEngine
 
         public static void Key(KeyCode key) => Input.pendingKeys.Add(key);
 
+        /// <summary>The app leaves the screen (true) or comes back (false): OnApplicationPause(bool) to every script.</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (var c in Components())
+                c.GetType().GetMethod("OnApplicationPause", AnyInstance & ~BindingFlags.DeclaredOnly, null, new[] { typeof(bool) }, null)?.Invoke(c, new object[] { paused });
+        }
+
         public static void Run(float seconds)
         {
             for (int i = (int)Math.Round(seconds * 60); i > 0; i--) Frame();

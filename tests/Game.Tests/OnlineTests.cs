@@ -128,6 +128,13 @@ public class OnlineTests
             Assert.Equal(new[] { "1", "2", "3" }, new[] { Row("rival").m_Data.Rank, Row(kt.ID).m_Data.Rank, Row("mate").m_Data.Rank });
             Assert.True(Lit(Row(kt.ID)));
             Assert.Equal(2, Rows().Count(r => r.m_Data.Name == kt.ID));
+
+            // A refreshed key asks for the global board again, not the country board.
+            GlobalConfigObject.SetSecurityKey("0");
+            kt.LoadGlobalLeaderBoardFull();
+            Engine.Run(1);
+            Assert.DoesNotContain(Rows(), r => r.m_Data.Name == "Japan");
+            Assert.Equal("1", Row("rival").m_Data.Rank);
         }
     }
 
@@ -175,6 +182,13 @@ public class OnlineTests
             Assert.Equal(new[] { "Korea", "Taiwan", "Japan" }, intro.m_TopThree.Select(r => r.name_ex.text));
             Assert.True(Gold(intro.m_TopThree[0]));
             Assert.Equal("Japan", intro.m_LastWeekChamp.name_ex.text);
+            Assert.Equal("50", intro.m_LastWeekChamp.score_ex.text);
+
+            // A refreshed key on the date code's request asks for it again.
+            intro.m_LastWeekChamp.score_ex.text = "";
+            GlobalConfigObject.SetSecurityKey("0");
+            intro.GetLastWeekDateCode();
+            Engine.Run(1);
             Assert.Equal("50", intro.m_LastWeekChamp.score_ex.text);
         }
     }

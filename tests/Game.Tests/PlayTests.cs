@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -27,7 +28,7 @@ public class PlayTests
         Application.LoadLevel(3);
         Engine.Run(5);
         Play.Tap(0, -270);
-        Engine.Run(4);
+        Engine.Run(4.5f);
         Assert.True(BasicGameLogic.IsGameReady());
     }
 
@@ -79,6 +80,16 @@ public class PlayTests
     /// <summary>The board as one string, a cube id or '.' per cell.</summary>
     static string Board() => string.Concat(Enumerable.Range(0, 126).Select(c => Cube(c % 9, c / 9)?.GetQubeID().ToString() ?? "."));
 
+    static List<QubeObject> Carried(LaunchingQube launcher)
+    {
+        List<QubeObject> carried = new List<QubeObject>();
+        for (LaunchingQube.CarriedQubeNode node = launcher.m_carriedQubeNodeRoot; node != null; node = node.m_nextNode)
+        {
+            carried.Add(node.m_qube);
+        }
+        return carried;
+    }
+
     /// <summary>A full board where no two neighbours share a colour, so nothing can be collected.</summary>
     static string[] FullBoard() => Enumerable.Range(0, 14).Select(y => y % 2 == 0 ? "RBRBRBRBR" : "BRBRBRBRB").ToArray();
 
@@ -111,8 +122,10 @@ public class PlayTests
         Play.Tap(0, -270);
         Engine.Run(1.2f);
         Assert.True(Play.Visible("countdown_03_ex2D"));
+        Engine.Run(1.5f);
+        Assert.True(Play.Visible("countdown_02_ex2D"));
         Assert.False(BasicGameLogic.IsGameReady());
-        Engine.Run(3);
+        Engine.Run(1.5f);
         Assert.True(BasicGameLogic.IsGameReady());
         int cleared = CubeCount();
         Engine.Run(3);
@@ -143,6 +156,23 @@ public class PlayTests
         Assert.Equal("13", Text("cubes_ex2D"));
         Assert.True(int.Parse(Text("score_ex2D")) > 130);
         Assert.Equal(3, CubeCount());
+    }
+
+    [Fact]
+    public void CarriedList_RemovingTheHeadOrAMiddleBlockKeepsTheRestInOrder()
+    {
+        StartGame(GlobalConfigObject.GameMode.INFINITY);
+        Layout("....R....", "....B....", "....R....", "....B....", "....R....");
+        LaunchingQube launcher = Cube(4, 13).GetComponent<LaunchingQube>();
+        for (int y = 12; y >= 9; y--)
+        {
+            launcher.InsertCarrideQube(Cube(4, y));
+        }
+        launcher.RemoveCarriedQube(Cube(4, 12));
+        Assert.Equal(new[] { Cube(4, 11), Cube(4, 10), Cube(4, 9) }, Carried(launcher));
+        launcher.RemoveCarriedQube(Cube(4, 10));
+        launcher.InsertCarrideQube(Cube(4, 12));
+        Assert.Equal(new[] { Cube(4, 11), Cube(4, 9), Cube(4, 12) }, Carried(launcher));
     }
 
     [Fact]
@@ -418,6 +448,13 @@ public class PlayTests
     }
 
     [Fact]
+    public void Puzzle_LayoutDropsAndItsKeyCubeStartsTheGame()
+    {
+        StartGame(GlobalConfigObject.GameMode.PUZZLE);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
     public void CashPlay_FixedSpecialsSeededColumns_TimeOutAfter120SecondsReportsScorePlusCombosOnce()
     {
         StartGame(GlobalConfigObject.GameMode.CASHPLAY, 0, 1);
@@ -433,6 +470,11 @@ public class PlayTests
         Layout("RR.......");
         Play.Tap(-240, -270);
         BasicGameLogic.AddComboTimes(4);
+        // Coming back to the app keeps the cash game; leaving it forfeits it.
+        Engine.Pause(false);
+        Assert.Equal(0, Cashplay.Client.Forfeits);
+        Engine.Pause(true);
+        Assert.Equal(1, Cashplay.Client.Forfeits);
         Engine.Run(110);
         Assert.False(BasicGameLogic.IsGameOver());
         Engine.Run(10);
