@@ -53,11 +53,7 @@ namespace UnityEngine
         public static void Key(KeyCode key) => Input.pendingKeys.Add(key);
 
         /// <summary>The app leaves the screen (true) or comes back (false): OnApplicationPause(bool) to every script.</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (var c in Components())
-                c.GetType().GetMethod("OnApplicationPause", AnyInstance & ~BindingFlags.DeclaredOnly, null, new[] { typeof(bool) }, null)?.Invoke(c, new object[] { paused });
-        }
+        public static void Pause(bool paused) => Send("OnApplicationPause", paused);
 
         public static void Run(float seconds)
         {
@@ -162,27 +158,28 @@ namespace UnityEngine
 
         static bool Live(Component c) => !c.destroyed && c.Enabled && c.go.activeInHierarchy;
 
-        static void Send(string message)
+        static void Send(string message, params object[] args)
         {
             foreach (var c in Components())
-                if (c.started && Live(c)) Call(c, message);
+                if (c.started && Live(c)) Call(c, message, args);
         }
 
-        static MethodInfo Method(Type type, string name)
+        /// <summary>Cached by name, so a message is always sent with the same argument types.</summary>
+        static MethodInfo Method(Type type, string name, Type[] args)
         {
             if (methods.TryGetValue((type, name), out var m)) return m;
-            for (var t = type; t != null && m == null; t = t.BaseType) m = t.GetMethod(name, AnyInstance, null, Type.EmptyTypes, null);
+            for (var t = type; t != null && m == null; t = t.BaseType) m = t.GetMethod(name, AnyInstance, null, args, null);
             return methods[(type, name)] = m;
         }
 
-        /// <summary>Calls a parameterless method by name whatever its access (null if there is none).</summary>
-        internal static object Call(Component c, string name)
+        /// <summary>Calls a method by name and argument types whatever its access (null if there is none).</summary>
+        internal static object Call(Component c, string name, params object[] args)
         {
-            var m = Method(c.GetType(), name);
+            var m = Method(c.GetType(), name, Array.ConvertAll(args, a => a.GetType()));
             if (m == null) return null;
             try
             {
-                return m.Invoke(c, null);
+                return m.Invoke(c, args);
             }
             catch (TargetInvocationException e)
             {
