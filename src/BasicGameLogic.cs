@@ -1008,16 +1008,16 @@ public partial class BasicGameLogic : MonoBehaviour {
             // Edge columns get a wider collider, shifted toward the screen edge, which makes edge
             // cubes easier to tap.
             if(x == 0){
-                BoxCollider temp = go.GetComponent<BoxCollider>();
-                temp.center = new Vector3(-0.025f,0,0);
-                temp.size = new Vector3(0.135f,0.09f,0.09f);
+                BoxCollider boxCollider = go.GetComponent<BoxCollider>();
+                boxCollider.center = new Vector3(-0.025f,0,0);
+                boxCollider.size = new Vector3(0.135f,0.09f,0.09f);
             }
 
             if (x == 8)
             {
-                BoxCollider temp = go.GetComponent<BoxCollider>();
-                temp.center = new Vector3(0.025f, 0, 0);
-                temp.size = new Vector3(0.135f, 0.09f, 0.09f);
+                BoxCollider boxCollider = go.GetComponent<BoxCollider>();
+                boxCollider.center = new Vector3(0.025f, 0, 0);
+                boxCollider.size = new Vector3(0.135f, 0.09f, 0.09f);
             }
 
 
@@ -1115,21 +1115,21 @@ public partial class BasicGameLogic : MonoBehaviour {
     /// </summary>
     public static float GetHeightestIdleCubeRate()
     {
-        int go = NUM_OF_ROW;
+        int topRow = NUM_OF_ROW;
 
         for (int i = 0; i < NUM_OF_COL; ++i)
         {
-            for (int j = go; j >= 0; --j)
+            for (int j = topRow; j >= 0; --j)
             {
                 QubeObject qubeObj = GetQubeByIndex(i, j);
-                if (qubeObj != null && j < go)
+                if (qubeObj != null && j < topRow)
                 {
-                    go = j;
+                    topRow = j;
                 }
             }
         }
 
-        return (NUM_OF_ROW - go) / (float)(NUM_OF_ROW);
+        return (NUM_OF_ROW - topRow) / (float)(NUM_OF_ROW);
     }
 
     /// <summary>
@@ -1397,9 +1397,9 @@ public partial class BasicGameLogic : MonoBehaviour {
                     if (lqube.m_qubeStatus == QubeObject.QubeStatus.IDLE
                         || lqube.m_qubeStatus == QubeObject.QubeStatus.COOLDOWN)
                     {
-                        float zPos = lqube.transform.position.y;
+                        float yPos = lqube.transform.position.y;
 
-                        if (zPos >= g_yPos[nj] - HALF_QUBE_SIZE)
+                        if (yPos >= g_yPos[nj] - HALF_QUBE_SIZE)
                         {
                             lqube.m_qubeStatus = QubeObject.QubeStatus.COLLECTING;
                         }
@@ -1509,7 +1509,7 @@ public partial class BasicGameLogic : MonoBehaviour {
     {
         int i = qubeObj.m_qubeTableInfo.x_idx;
         int j = qubeObj.m_qubeTableInfo.y_idx;
-        int diamondType = qubeObj.GetComponent<DuplicateQubeObject>().GetCurDuplicateID();
+        int duplicateType = qubeObj.GetComponent<DuplicateQubeObject>().GetCurDuplicateID();
 
         //Text Hint
         m_SpecialCubeHint.GetSpeccialCubeName("Duplicate CUBE");
@@ -1527,7 +1527,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
         if (nqo)
         {
-            nqo.SetProps(diamondType);
+            nqo.SetProps(duplicateType);
             nqo.SetQubeTableInfo(i, j, g_xPos[i], g_yPos[j]);
             SetQubeTableByIdx(nqo, i, j);
 
@@ -1553,7 +1553,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
                     if (lqube.m_qubeStatus == QubeObject.QubeStatus.IDLE)
                     {
-                        lqube.SetProps(diamondType);
+                        lqube.SetProps(duplicateType);
                         lqube.m_qubeStatus = QubeObject.QubeStatus.IDLE;
                         lqube.gameObject.AddComponent("ObjectSway");
                     }
@@ -1840,15 +1840,15 @@ public partial class BasicGameLogic : MonoBehaviour {
                 rocketHighEnergy++;
             }
 
-            int temp;
+            int cappedCubes;
             // Drop speed stops growing at 1800 cubes. Example: 900 cubes at 1000 per step gives
             // 0.9.
             if (m_GameCubes <= 1800)
-                temp = m_GameCubes;
+                cappedCubes = m_GameCubes;
             else
-                temp = 1800;
+                cappedCubes = 1800;
 
-            curDropSpeed = (float)temp / (float)speedPerCubes;
+            curDropSpeed = (float)cappedCubes / (float)speedPerCubes;
 
             m_GameCubes++;
             m_cubesGainGUI.GetComponent<exSpriteFont>().text = m_GameCubes.ToString();
@@ -2262,16 +2262,16 @@ public partial class BasicGameLogic : MonoBehaviour {
 
             if (x == 0)
             {
-                BoxCollider temp = go.GetComponent<BoxCollider>();
-                temp.center = new Vector3(-0.025f, 0, 0);
-                temp.size = new Vector3(0.135f, 0.09f, 0.09f);
+                BoxCollider boxCollider = go.GetComponent<BoxCollider>();
+                boxCollider.center = new Vector3(-0.025f, 0, 0);
+                boxCollider.size = new Vector3(0.135f, 0.09f, 0.09f);
             }
 
             if (x == 8)
             {
-                BoxCollider temp = go.GetComponent<BoxCollider>();
-                temp.center = new Vector3(0.025f, 0, 0);
-                temp.size = new Vector3(0.135f, 0.09f, 0.09f);
+                BoxCollider boxCollider = go.GetComponent<BoxCollider>();
+                boxCollider.center = new Vector3(0.025f, 0, 0);
+                boxCollider.size = new Vector3(0.135f, 0.09f, 0.09f);
             }
 
             QubeObject qo = go.GetComponent<QubeObject>();

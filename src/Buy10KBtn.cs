@@ -85,10 +85,10 @@ public class Buy10KBtn : MonoBehaviour
             RaycastHit hitObj;
             if (Physics.Raycast(ray, out hitObj))
             {
-                Buy10KBtn tmpBS = hitObj.collider.GetComponent<Buy10KBtn>();
-                if (tmpBS)
+                Buy10KBtn btn = hitObj.collider.GetComponent<Buy10KBtn>();
+                if (btn)
                 {
-                    tmpBS.Touched();
+                    btn.Touched();
                 }
             }
         }

@@ -9,8 +9,8 @@ public class Buy1MBtn : MonoBehaviour
 
 	public List<Material> JPMat;
 	
-	public static GameObject tenKCubeOn_ex2D;
-   	public static GameObject tenKCubeOff_ex2D;
+	public static GameObject oneMCubeOn_ex2D;
+   	public static GameObject oneMCubeOff_ex2D;
 
    	public string androidItemID = "iap_new_cubes10k_";
 	public iAPManager Manager;
@@ -35,11 +35,11 @@ public class Buy1MBtn : MonoBehaviour
 		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy");
 		uiCamera = GameObject.Find("uiCamera").GetComponent<Camera>();
 		KTServer = m_ktServerMgr.GetComponent<KtServer>();
-		tenKCubeOn_ex2D = GameObject.Find("1MOn_ex2D");
-		tenKCubeOn_ex2D.renderer.enabled = false;
-        tenKCubeOff_ex2D = GameObject.Find("1MOff_ex2D");
-		tenKCubeOff_ex2D.renderer.enabled = true;
-		Debug.Log(tenKCubeOff_ex2D.name);
+		oneMCubeOn_ex2D = GameObject.Find("1MOn_ex2D");
+		oneMCubeOn_ex2D.renderer.enabled = false;
+        oneMCubeOff_ex2D = GameObject.Find("1MOff_ex2D");
+		oneMCubeOff_ex2D.renderer.enabled = true;
+		Debug.Log(oneMCubeOff_ex2D.name);
 		m_invalidColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		m_validColor = new Color(1f, 1f, 1f, 1f);
 	}
@@ -48,8 +48,8 @@ public class Buy1MBtn : MonoBehaviour
 	{
 		if(GlobalConfigObject.GetSysLanguage() == "Japanese")
 		{
-			tenKCubeOff_ex2D.renderer.material = JPMat[0];
-			tenKCubeOn_ex2D.renderer.material = JPMat[1];
+			oneMCubeOff_ex2D.renderer.material = JPMat[0];
+			oneMCubeOn_ex2D.renderer.material = JPMat[1];
 		}
 		Off();
 	}
@@ -130,25 +130,25 @@ public class Buy1MBtn : MonoBehaviour
 
 	public void On()
 	{
-		tenKCubeOn_ex2D.renderer.enabled = true;
-		tenKCubeOff_ex2D.renderer.enabled = false;
+		oneMCubeOn_ex2D.renderer.enabled = true;
+		oneMCubeOff_ex2D.renderer.enabled = false;
 	}
 
 	public void Off()
 	{
-		tenKCubeOn_ex2D.renderer.enabled = false;
-		tenKCubeOff_ex2D.renderer.enabled = true;
+		oneMCubeOn_ex2D.renderer.enabled = false;
+		oneMCubeOff_ex2D.renderer.enabled = true;
 		collider.enabled = true;
 	}
 
 	public void Vaild()
 	{
-		tenKCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
+		oneMCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
 	}
 
 	public void Invaild()
 	{
-		tenKCubeOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
+		oneMCubeOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
 	}
 
 	public void Selected(bool B)

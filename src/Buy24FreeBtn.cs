@@ -11,8 +11,8 @@ public class Buy24FreeBtn : MonoBehaviour
 
 	public string androidItemID = "iap_daily_pass";
 
-	private static GameObject doubleCubeOn_ex2D;
-   	private static GameObject doubleCubeOff_ex2D;
+	private static GameObject dailyPassOn_ex2D;
+   	private static GameObject dailyPassOff_ex2D;
 
 	public iAPManager Manager;
 
@@ -33,17 +33,17 @@ public class Buy24FreeBtn : MonoBehaviour
 	{
 		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy");
 		KTServer = m_ktServerMgr.GetComponent<KtServer>();
-		doubleCubeOn_ex2D = GameObject.Find("24hrFreeCubeOn_ex2D");
-		doubleCubeOn_ex2D.renderer.enabled = false;
-        doubleCubeOff_ex2D = GameObject.Find("24hrFreeCubeOff_ex2D");
-		doubleCubeOff_ex2D.renderer.enabled = true;
+		dailyPassOn_ex2D = GameObject.Find("24hrFreeCubeOn_ex2D");
+		dailyPassOn_ex2D.renderer.enabled = false;
+        dailyPassOff_ex2D = GameObject.Find("24hrFreeCubeOff_ex2D");
+		dailyPassOff_ex2D.renderer.enabled = true;
 		m_invalidColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		m_validColor = new Color(1f, 1f, 1f, 1f);
 
 		if(GlobalConfigObject.GetSysLanguage() == "Japanese")
 		{
-			doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_6_On_JP"),false);
-			doubleCubeOff_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_6_Off_JP"),false);
+			dailyPassOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_6_On_JP"),false);
+			dailyPassOff_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_6_Off_JP"),false);
 		}
 	}
 	
@@ -121,28 +121,28 @@ public class Buy24FreeBtn : MonoBehaviour
 		purchased = true;
 		ThanksMessage.SetActive(true);
 		ThanksMessage.SetContent("IAP_6_Thanks");
-		doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IA_6_Purchased"),false);
+		dailyPassOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IA_6_Purchased"),false);
 		if(GlobalConfigObject.GetSysLanguage() == "Japanese")
 		{
-			doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_6_Purchased_JP"),false);
+			dailyPassOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_6_Purchased_JP"),false);
 		}
 		collider.enabled = false;
 	}
 
 	public void On()
 	{
-		doubleCubeOn_ex2D.renderer.enabled = true;
-		doubleCubeOff_ex2D.renderer.enabled = false;
+		dailyPassOn_ex2D.renderer.enabled = true;
+		dailyPassOff_ex2D.renderer.enabled = false;
 	}
 
 	public void SetPurchased()
 	{
 		collider.enabled = false;
 		purchased = true;
-		doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_3_Purchased"),false);
+		dailyPassOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_3_Purchased"),false);
 		if(GlobalConfigObject.GetSysLanguage() == "Japanese")
 		{
-			doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_3_Purchased_JP"),false);
+			dailyPassOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_3_Purchased_JP"),false);
 		}
 	}
 
@@ -159,20 +159,20 @@ public class Buy24FreeBtn : MonoBehaviour
 	public void Off()
 	{
 		if(purchased)return;
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
-		doubleCubeOn_ex2D.renderer.enabled = false;
-		doubleCubeOff_ex2D.renderer.enabled = true;
+		dailyPassOff_ex2D.GetComponent<exSprite>().color = m_validColor;
+		dailyPassOn_ex2D.renderer.enabled = false;
+		dailyPassOff_ex2D.renderer.enabled = true;
 		collider.enabled = true;
 	}
 
 	public void Vaild()
 	{
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
+		dailyPassOff_ex2D.GetComponent<exSprite>().color = m_validColor;
 	}
 
 	public void Invaild()
 	{
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
+		dailyPassOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
 	}
 
 	public void Selected(bool B)

@@ -239,10 +239,10 @@ public class BuyCubesLogic : MonoBehaviour {
     /// </summary>
     public void ChangeInfo(int zero,int CubeID)
     {
-        string JPN = "_ENG";
+        string langSuffix = "_ENG";
         if(GlobalConfigObject.GetSysLanguage() == "Japanese")
         {
-            JPN = "_JPN";
+            langSuffix = "_JPN";
         }
         if(CubeID == 3)
         {
@@ -281,7 +281,7 @@ public class BuyCubesLogic : MonoBehaviour {
         }
          if(zero == 0)
          {
-             m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_Select3SPCubes"+ JPN), true);
+             m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_Select3SPCubes"+ langSuffix), true);
              ClearSmallCube();
          }
           m_InfoGUI.Commit();
@@ -298,67 +298,67 @@ public class BuyCubesLogic : MonoBehaviour {
         // Cancels the pending reset so that a quick second tap still gets the full 5 seconds.
         CancelInvoke("BackToDefault");
 
-        string JPN = "_ENG";
+        string langSuffix = "_ENG";
         if (GlobalConfigObject.GetSysLanguage() == "Japanese")
         {
-            JPN = "_JPN";
+            langSuffix = "_JPN";
         }
 
 
         if (CubeID == 3)
         {
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-2" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-2" + langSuffix), true);
             SetBigCubeIn(b_launchCube);
             
-            SetSmallCuneTo(s_launchCube, A.elements[A.GetIndexByName("Text_SPCube-2" + JPN)].trimRect.width);
+            SetSmallCuneTo(s_launchCube, A.elements[A.GetIndexByName("Text_SPCube-2" + langSuffix)].trimRect.width);
         }
         else if (CubeID == 4)
         {
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-3" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-3" + langSuffix), true);
             SetBigCubeIn(b_triggerCube);
-            SetSmallCuneTo(s_triggerCube, A.elements[A.GetIndexByName("Text_SPCube-3" + JPN)].trimRect.width);
+            SetSmallCuneTo(s_triggerCube, A.elements[A.GetIndexByName("Text_SPCube-3" + langSuffix)].trimRect.width);
         }
         else if (CubeID == 5)
         {
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-1" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-1" + langSuffix), true);
             SetBigCubeIn(b_explosionCube);
-            A.GetIndexByName("Text_SPCube-1" + JPN);
-            SetSmallCuneTo(s_explosionCube, A.elements[A.GetIndexByName("Text_SPCube-1" + JPN)].trimRect.width);
+            A.GetIndexByName("Text_SPCube-1" + langSuffix);
+            SetSmallCuneTo(s_explosionCube, A.elements[A.GetIndexByName("Text_SPCube-1" + langSuffix)].trimRect.width);
         }
         else if (CubeID == 7)
         {
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-6" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-6" + langSuffix), true);
             SetBigCubeIn(b_dupCube);
-            SetSmallCuneTo(s_dupCube, A.elements[A.GetIndexByName("Text_SPCube-6" + JPN)].trimRect.width);
+            SetSmallCuneTo(s_dupCube, A.elements[A.GetIndexByName("Text_SPCube-6" + langSuffix)].trimRect.width);
         }
         else if (CubeID == 6)
         {
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-8" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-8" + langSuffix), true);
             SetBigCubeIn(b_powerCube);
-            SetSmallCuneTo(s_powerCube, A.elements[A.GetIndexByName("Text_SPCube-8" + JPN)].trimRect.width);
+            SetSmallCuneTo(s_powerCube, A.elements[A.GetIndexByName("Text_SPCube-8" + langSuffix)].trimRect.width);
         }
         else if (CubeID == 8)
         {
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-7" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-7" + langSuffix), true);
             SetBigCubeIn(b_X2Cube);
-            SetSmallCuneTo(s_X2Cube, A.elements[A.GetIndexByName("Text_SPCube-7" + JPN)].trimRect.width);
+            SetSmallCuneTo(s_X2Cube, A.elements[A.GetIndexByName("Text_SPCube-7" + langSuffix)].trimRect.width);
         }
         else if (CubeID == 9)
         {
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-5" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-5" + langSuffix), true);
             SetBigCubeIn(b_freezeCube);
-            SetSmallCuneTo(s_freezeCube, A.elements[A.GetIndexByName("Text_SPCube-5" + JPN)].trimRect.width);
+            SetSmallCuneTo(s_freezeCube, A.elements[A.GetIndexByName("Text_SPCube-5" + langSuffix)].trimRect.width);
         }
         else if (CubeID == 10)
         {
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-4" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-4" + langSuffix), true);
             SetBigCubeIn(b_bulletTimeCube);
-            SetSmallCuneTo(s_bulletTimeCube, A.elements[A.GetIndexByName("Text_SPCube-4" + JPN)].trimRect.width);
+            SetSmallCuneTo(s_bulletTimeCube, A.elements[A.GetIndexByName("Text_SPCube-4" + langSuffix)].trimRect.width);
         }
         else if (CubeID == 0)
         {
 
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_Select3SPCubes" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_Select3SPCubes" + langSuffix), true);
         }
 
         Invoke("BackToDefault", 5);
@@ -369,18 +369,18 @@ public class BuyCubesLogic : MonoBehaviour {
     /// </summary>
     void BackToDefault()
     {
-        string JPN = "_ENG";
+        string langSuffix = "_ENG";
         if (GlobalConfigObject.GetSysLanguage() == "Japanese")
         {
-            JPN = "_JPN";
+            langSuffix = "_JPN";
         }
 
         if (GlobalConfigObject.GetPurchasedCubeID().Count!=3)
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_Select3SPCubes" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_Select3SPCubes" + langSuffix), true);
 
        
         else
-            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_OnlyBuy3SPCubs" + JPN), true);
+            m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_OnlyBuy3SPCubs" + langSuffix), true);
         ClearSmallCube();
         m_InfoGUI.Commit();
     }

@@ -11,8 +11,8 @@ public class BuyVIPBtn : MonoBehaviour
 
 	public string androidItemID = "iap_vip";
 
-	private static GameObject doubleCubeOn_ex2D;
-   	private static GameObject doubleCubeOff_ex2D;
+	private static GameObject vipOn_ex2D;
+   	private static GameObject vipOff_ex2D;
 
 	public iAPManager Manager;
 
@@ -33,14 +33,14 @@ public class BuyVIPBtn : MonoBehaviour
 	{
 		m_ktServerMgr = GameObject.Find("ktServerMgr_Dummy");
 		KTServer = m_ktServerMgr.GetComponent<KtServer>();
-		doubleCubeOn_ex2D = GameObject.Find("VIPOn_ex2D");
-		doubleCubeOn_ex2D.renderer.enabled = false;
-        doubleCubeOff_ex2D = GameObject.Find("VIPOff_ex2D");
-		doubleCubeOff_ex2D.renderer.enabled = true;
+		vipOn_ex2D = GameObject.Find("VIPOn_ex2D");
+		vipOn_ex2D.renderer.enabled = false;
+        vipOff_ex2D = GameObject.Find("VIPOff_ex2D");
+		vipOff_ex2D.renderer.enabled = true;
 		if(GlobalConfigObject.GetSysLanguage() == "Japanese")
 		{
-			doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_On_JP"),false);
-			doubleCubeOff_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Off_JP"),false);
+			vipOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_On_JP"),false);
+			vipOff_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Off_JP"),false);
 		}
 		m_invalidColor = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		m_validColor = new Color(1f, 1f, 1f, 1f);
@@ -105,7 +105,7 @@ public class BuyVIPBtn : MonoBehaviour
 
 	public void Bought()
 	{
-		if(!doubleCubeOn_ex2D.renderer.enabled)
+		if(!vipOn_ex2D.renderer.enabled)
 		{
 			GlobalConfigObject.UpdateVIP(1);
 			On();
@@ -131,10 +131,10 @@ public class BuyVIPBtn : MonoBehaviour
 	{
 		ThanksMessage.SetActive(true);
 		ThanksMessage.SetContent("IAP_5_Thanks");
-		doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Purchased"),false);
+		vipOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Purchased"),false);
 		if(GlobalConfigObject.GetSysLanguage() == "Japanese")
 		{
-			doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Purchased_JP"),false);
+			vipOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Purchased_JP"),false);
 		}
 		collider.enabled = false;
 		if(DebugMode)
@@ -145,16 +145,16 @@ public class BuyVIPBtn : MonoBehaviour
 
 	public void On()
 	{
-		doubleCubeOn_ex2D.renderer.enabled = true;
-		doubleCubeOff_ex2D.renderer.enabled = false;
+		vipOn_ex2D.renderer.enabled = true;
+		vipOff_ex2D.renderer.enabled = false;
 	}
 
 	public void Off()
 	{
 		if(purchased)return;
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
-		doubleCubeOn_ex2D.renderer.enabled = false;
-		doubleCubeOff_ex2D.renderer.enabled = true;
+		vipOff_ex2D.GetComponent<exSprite>().color = m_validColor;
+		vipOn_ex2D.renderer.enabled = false;
+		vipOff_ex2D.renderer.enabled = true;
 		collider.enabled = true;
 	}
 
@@ -162,21 +162,21 @@ public class BuyVIPBtn : MonoBehaviour
 	{
 		collider.enabled = false;
 		purchased = true;
-		doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Purchased"),false);
+		vipOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Purchased"),false);
 		if(GlobalConfigObject.GetSysLanguage() == "Japanese")
 		{
-			doubleCubeOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Purchased_JP"),false);
+			vipOn_ex2D.GetComponent<exSprite>().SetSprite(iAPAtlas,iAPAtlas.GetIndexByName("IAP_5_Purchased_JP"),false);
 		}
 	}
 
 	public void Vaild()
 	{
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_validColor;
+		vipOff_ex2D.GetComponent<exSprite>().color = m_validColor;
 	}
 
 	public void Invaild()
 	{
-		doubleCubeOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
+		vipOff_ex2D.GetComponent<exSprite>().color = m_invalidColor;
 	}
 
 	public void Selected(bool B)

@@ -36,15 +36,14 @@ public class GameCountdownToStart : MonoBehaviour {
         // pattern: index 0 gives "Tips_01", index 9 gives "Tips_10".
         for (int i=0;i<TipsName.Count;i++)
         {
-            string tempstring = string.Empty;
-            tempstring = (i+1).ToString();
-            if (tempstring.Length == 1)
+            string tipNumber = (i+1).ToString();
+            if (tipNumber.Length == 1)
             {
-                TipsName[i] = "Tips_0" + tempstring;
+                TipsName[i] = "Tips_0" + tipNumber;
             }
             else
             {
-                TipsName[i] = "Tips_" + tempstring;
+                TipsName[i] = "Tips_" + tipNumber;
             }
         }
 		

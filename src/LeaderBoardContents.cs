@@ -101,7 +101,7 @@ public class LeaderBoardContents : MonoBehaviour
         Main.SetSprite(FlagAtlas, FlagAtlas.GetIndexByName(CurTextureName+"_on"));
     }
 
-    public void SetCountryData(string R, string N, string S, string spriteIndex)
+    public void SetCountryData(string R, string N, string S, string spriteName)
     {
         m_Data.Rank = R;
         m_Data.Name = N;
@@ -144,7 +144,7 @@ public class LeaderBoardContents : MonoBehaviour
             nameT_ex.text = "Arab Emirates";
         }
 
-        flag_ex.SetSprite(FlagAtlas, FlagAtlas.GetIndexByName(spriteIndex));
+        flag_ex.SetSprite(FlagAtlas, FlagAtlas.GetIndexByName(spriteName));
 
         score_ex.text = m_Data.Score;
 
@@ -152,7 +152,7 @@ public class LeaderBoardContents : MonoBehaviour
         startY = int.Parse(m_Data.Rank) * -150;
     }
 
-    public void SetGlobalData(string R, string N, string S, string spriteIndex)
+    public void SetGlobalData(string R, string N, string S, string spriteName)
     {
         m_Data.Rank = R;
         m_Data.Name = N;

@@ -84,8 +84,8 @@ public class LoginPlayBtn : MonoBehaviour
                 // own.
                 if( Physics.Raycast(ray, out hit) )
                 {
-                    LoginPlayBtn go = hit.collider.GetComponent<LoginPlayBtn>();
-                    if( go )
+                    LoginPlayBtn btn = hit.collider.GetComponent<LoginPlayBtn>();
+                    if( btn )
                     {
                         m_bTouched  = true;
                         m_loginPlayOff.renderer.enabled = false;

@@ -27,10 +27,10 @@ public class PauseBtn : MonoBehaviour {
             if (Physics.Raycast(ray, out hit))
             {
                 // Touched runs on whichever PauseBtn was hit, which may not be this instance.
-                PauseBtn takeOverBtn = hit.collider.GetComponent<PauseBtn>();
-                if (takeOverBtn)
+                PauseBtn btn = hit.collider.GetComponent<PauseBtn>();
+                if (btn)
                 {
-                    takeOverBtn.Touched();
+                    btn.Touched();
                 }
             }
         }

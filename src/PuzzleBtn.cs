@@ -13,8 +13,8 @@ public class PuzzleBtn : MonoBehaviour
 	/// <summary>
 	/// Static, so all instances share the sprites found by whichever Awake ran last.
 	/// </summary>
-	private static GameObject m_infinityOff;
-	private static GameObject m_infinityOn;
+	private static GameObject m_puzzleOff;
+	private static GameObject m_puzzleOn;
 	
 	private float m_fTime;
 	private bool m_bEnable;
@@ -23,8 +23,8 @@ public class PuzzleBtn : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-		m_infinityOff = GameObject.Find("puzzleOff_ex2D");
-		m_infinityOn = GameObject.Find("puzzleOn_ex2D");
+		m_puzzleOff = GameObject.Find("puzzleOff_ex2D");
+		m_puzzleOn = GameObject.Find("puzzleOn_ex2D");
 
 		// Stays inert until Enable is called.
 		m_bEnable = false;
@@ -71,8 +71,8 @@ public class PuzzleBtn : MonoBehaviour
 					if (objColl)
 					{
 						m_bTouched = true;
-						m_infinityOff.renderer.enabled = false;
-						m_infinityOn.renderer.enabled = true;
+						m_puzzleOff.renderer.enabled = false;
+						m_puzzleOn.renderer.enabled = true;
 						FadeInOut.FadeIn(new Color(0.0f, 0.0f, 0.0f, 0.0f), m_infinityDelayTime, false, false);
 						SoundSystem.PlaySFX(pressSFX);
 					}			
@@ -84,16 +84,16 @@ public class PuzzleBtn : MonoBehaviour
 	public void Enable()
 	{
 		gameObject.collider.enabled = true;
-		m_infinityOff.renderer.enabled = true;
-		m_infinityOn.renderer.enabled = false;
+		m_puzzleOff.renderer.enabled = true;
+		m_puzzleOn.renderer.enabled = false;
 		m_bEnable = true;
 	}
 	
 	public void Disable()
 	{
 		gameObject.collider.enabled = false;
-		m_infinityOff.renderer.enabled = false;
-		m_infinityOn.renderer.enabled = false;
+		m_puzzleOff.renderer.enabled = false;
+		m_puzzleOn.renderer.enabled = false;
 		m_bEnable = false;
 	}
 }

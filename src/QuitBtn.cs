@@ -52,8 +52,8 @@ public class QuitBtn : MonoBehaviour
 						// result is added to the stored total before sending.
 						numCubes *= 2;
 					}
-					int oriNumCubes = GlobalConfigObject.GetNumCubes() + numCubes;
-					GlobalConfigObject.SetNumCubesToServer(oriNumCubes);
+					int totalCubes = GlobalConfigObject.GetNumCubes() + numCubes;
+					GlobalConfigObject.SetNumCubesToServer(totalCubes);
 					//clear score
 					BasicGameLogic.SetGameCubes(0);
 					BasicGameLogic.AllQubeRollBack();

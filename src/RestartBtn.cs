@@ -101,8 +101,8 @@ public class RestartBtn : MonoBehaviour
 						{
 							numCubes *= 2;
 						}
-						int oriNumCubes = GlobalConfigObject.GetNumCubes() + numCubes ;
-						GlobalConfigObject.SetNumCubes(oriNumCubes);
+						int totalCubes = GlobalConfigObject.GetNumCubes() + numCubes ;
+						GlobalConfigObject.SetNumCubes(totalCubes);
 						KTServer.UpdateCubeNum(GlobalConfigObject.GetNumCubes());
 					}			
 				}	

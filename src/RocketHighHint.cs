@@ -195,8 +195,8 @@ public class RocketHighHint : MonoBehaviour {
 			// banner holds its target until SetTarget and SetTransitionTime start a new leg.
 			Main.botColor =  Color.Lerp(curColor, targetColor, transitionPassTime / transitionTime);
 			Main.topColor =  Color.Lerp(curColor, targetColor, transitionPassTime / transitionTime);
-			float tmp = Mathf.Lerp(curScale, targetScale, transitionPassTime / transitionTime);
-			Main.scale = new Vector2(tmp, tmp);
+			float scale = Mathf.Lerp(curScale, targetScale, transitionPassTime / transitionTime);
+			Main.scale = new Vector2(scale, scale);
 			Additivity.botColor = Main.botColor;
 			Additivity.topColor = Main.botColor;
 			Additivity.scale = Main.scale;
@@ -207,8 +207,8 @@ public class RocketHighHint : MonoBehaviour {
 				// Each frame moves a growing share of what is left: the fraction rises toward 1
 				// over addScoreTime, so the remainder drains ever faster, and once it passes 1 the
 				// whole remainder moves in one step.
-				int i = (int)Mathf.Lerp(0f, BasicGameLogic.rocketHighScore, addScorePassTime / addScoreTime);
-				BasicGameLogic.rocketHighScore -= i;
+				int point = (int)Mathf.Lerp(0f, BasicGameLogic.rocketHighScore, addScorePassTime / addScoreTime);
+				BasicGameLogic.rocketHighScore -= point;
 				s_num.text = BasicGameLogic.rocketHighScore.ToString ();
 				// The integer cast can leave a remainder of 1 that never drains, so the label
 				// shows 0 in that case.
@@ -216,7 +216,7 @@ public class RocketHighHint : MonoBehaviour {
 				{
 					s_num.text = "0";
 				}
-				BasicGameLogic.IncreaseGameScore(i);
+				BasicGameLogic.IncreaseGameScore(point);
 			}
 		}
 	

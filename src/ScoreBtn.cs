@@ -87,8 +87,8 @@ public class ScoreBtn : MonoBehaviour {
                     if (Physics.Raycast(ray, out hit))
                     {
                         // Only hits on an object that carries a ScoreBtn count as a press.
-                        ScoreBtn collider = hit.collider.GetComponent<ScoreBtn>();
-                        if (collider)
+                        ScoreBtn btn = hit.collider.GetComponent<ScoreBtn>();
+                        if (btn)
                         {
                             m_bTouched = true;
                             m_scoreOff.renderer.enabled = false;

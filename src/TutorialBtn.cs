@@ -13,16 +13,16 @@ public class TutorialBtn : MonoBehaviour
 	/// <summary>
 	/// Static, so all instances share the sprites found by the last Awake.
 	/// </summary>
-	static GameObject m_infinityOff;
-	static GameObject m_infinityOn;
+	static GameObject m_tutorialOff;
+	static GameObject m_tutorialOn;
 
 	float m_fTime;
 	bool m_bEnable;
 	bool m_bTouched;
 
 	void Awake() {
-		m_infinityOff = GameObject.Find ("tutorialOff_ex2D");
-		m_infinityOn = GameObject.Find ("tutorialOn_ex2D");
+		m_tutorialOff = GameObject.Find ("tutorialOff_ex2D");
+		m_tutorialOn = GameObject.Find ("tutorialOn_ex2D");
 		m_bEnable = false;
 		m_bTouched = false;
 	}
@@ -67,8 +67,8 @@ public class TutorialBtn : MonoBehaviour
 					if( btn )
 					{
 						m_bTouched = true;
-						m_infinityOff.renderer.enabled = false;
-						m_infinityOn.renderer.enabled = true;
+						m_tutorialOff.renderer.enabled = false;
+						m_tutorialOn.renderer.enabled = true;
 						FadeInOut.FadeIn (new Color(0, 0, 0, 0), m_DelayTime, false, false);
 						SoundSystem.PlaySFX( pressSFX );
 					}
@@ -79,15 +79,15 @@ public class TutorialBtn : MonoBehaviour
 
 	public void Enable() {
 		this.gameObject.collider.enabled = true;
-		m_infinityOff.renderer.enabled = true;
-		m_infinityOn.renderer.enabled = false;
+		m_tutorialOff.renderer.enabled = true;
+		m_tutorialOn.renderer.enabled = false;
 		m_bEnable = true;
 	}
 
 	public void Disable() {
 		this.gameObject.collider.enabled = false;
-		m_infinityOff.renderer.enabled = false;
-		m_infinityOn.renderer.enabled = false;
+		m_tutorialOff.renderer.enabled = false;
+		m_tutorialOn.renderer.enabled = false;
 		m_bEnable = false;
 	}
 }

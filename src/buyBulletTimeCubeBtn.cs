@@ -10,8 +10,8 @@ public class buyBulletTimeCubeBtn : MonoBehaviour
 	public Camera uiCamera;
 	public BuyCubesLogic BCL;
 	public AudioClip pressSFX;
-	static GameObject m_triggerCubeOn;
-	static GameObject m_triggerCubeOff;
+	static GameObject m_bulletTimeCubeOn;
+	static GameObject m_bulletTimeCubeOff;
 	private Color m_invalidColor;
 	private Color m_validColor;
 	public List<Texture2D> JPMat;
@@ -29,11 +29,11 @@ public class buyBulletTimeCubeBtn : MonoBehaviour
 			CheckisFree();
 		}
 
-		m_triggerCubeOn = GameObject.Find("BulletTimeCubeOn_ex2D");
-		m_triggerCubeOn.renderer.enabled = false;
+		m_bulletTimeCubeOn = GameObject.Find("BulletTimeCubeOn_ex2D");
+		m_bulletTimeCubeOn.renderer.enabled = false;
 		
-		m_triggerCubeOff = GameObject.Find("BulletTimeCubeOff_ex2D");
-		m_triggerCubeOff.renderer.enabled = true;
+		m_bulletTimeCubeOff = GameObject.Find("BulletTimeCubeOff_ex2D");
+		m_bulletTimeCubeOff.renderer.enabled = true;
 		m_invalidColor = new Color (0.5f, 0.5f, 0.5f, 0.5f);
 		m_validColor = new Color (1, 1, 1, 1);
 
@@ -97,10 +97,10 @@ public class buyBulletTimeCubeBtn : MonoBehaviour
 						
 				if (Physics.Raycast (ray, out hit)) 
 				{
-					buyBulletTimeCubeBtn triBtn = hit.collider.GetComponent<buyBulletTimeCubeBtn> ();
-					if (triBtn) 
+					buyBulletTimeCubeBtn btn = hit.collider.GetComponent<buyBulletTimeCubeBtn> ();
+					if (btn) 
 					{
-						triBtn.Touched ();
+						btn.Touched ();
                             }
 				}
 			}
@@ -143,26 +143,26 @@ public class buyBulletTimeCubeBtn : MonoBehaviour
 	
 	public void On()
 	{
-		m_triggerCubeOn.renderer.enabled = true;
-		m_triggerCubeOff.renderer.enabled = false;
+		m_bulletTimeCubeOn.renderer.enabled = true;
+		m_bulletTimeCubeOff.renderer.enabled = false;
 	}
 	
 	public void Off()
 	{
-		m_triggerCubeOn.renderer.enabled = false;
-		m_triggerCubeOff.renderer.enabled = true;
+		m_bulletTimeCubeOn.renderer.enabled = false;
+		m_bulletTimeCubeOff.renderer.enabled = true;
 	}
 
 	public void Vaild()
 	{
-		m_triggerCubeOff.GetComponent<exSprite> ().color = m_validColor;
-		m_triggerCubeOff.transform.localPosition = new Vector3 (0, 0, 1);
+		m_bulletTimeCubeOff.GetComponent<exSprite> ().color = m_validColor;
+		m_bulletTimeCubeOff.transform.localPosition = new Vector3 (0, 0, 1);
 	}
 	
 	public void Invaild()
 	{
-		m_triggerCubeOff.GetComponent<exSprite> ().color = m_invalidColor;
-		m_triggerCubeOff.transform.localPosition = new Vector3 (0, 0, -201);
+		m_bulletTimeCubeOff.GetComponent<exSprite> ().color = m_invalidColor;
+		m_bulletTimeCubeOff.transform.localPosition = new Vector3 (0, 0, -201);
 	}
 
 }

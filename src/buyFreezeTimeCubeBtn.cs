@@ -10,8 +10,8 @@ public class buyFreezeTimeCubeBtn : MonoBehaviour
 	public Camera uiCamera;
 	public BuyCubesLogic BCL;
 	public AudioClip pressSFX;
-	static GameObject m_duplicateCubeOn;
-	static GameObject m_duplicateCubeOff;
+	static GameObject m_freezeCubeOn;
+	static GameObject m_freezeCubeOff;
 	private Color m_invalidColor;
 	private Color m_validColor;
 	public List<Texture2D> JPMat;
@@ -27,11 +27,11 @@ public class buyFreezeTimeCubeBtn : MonoBehaviour
 			CheckisFree();
 		}
 
-		m_duplicateCubeOn = GameObject.Find("FreezeCubeOn_ex2D");
-		m_duplicateCubeOn.renderer.enabled = false;
+		m_freezeCubeOn = GameObject.Find("FreezeCubeOn_ex2D");
+		m_freezeCubeOn.renderer.enabled = false;
 		
-		m_duplicateCubeOff = GameObject.Find("FreezeCubeOff_ex2D");
-		m_duplicateCubeOff.renderer.enabled = true;
+		m_freezeCubeOff = GameObject.Find("FreezeCubeOff_ex2D");
+		m_freezeCubeOff.renderer.enabled = true;
 		m_invalidColor = new Color (0.5f, 0.5f, 0.5f, 0.5f);
 		m_validColor = new Color (1, 1, 1, 1);
 
@@ -100,12 +100,12 @@ public class buyFreezeTimeCubeBtn : MonoBehaviour
 				
 				if (Physics.Raycast (ray, out hit)) 
 				{
-					buyFreezeTimeCubeBtn triBtn = hit.collider.GetComponent<buyFreezeTimeCubeBtn> ();
-					if (triBtn) 
+					buyFreezeTimeCubeBtn btn = hit.collider.GetComponent<buyFreezeTimeCubeBtn> ();
+					if (btn) 
 					{
 
 
-						triBtn.Touched ();
+						btn.Touched ();
                             }
 				}
 			}
@@ -149,26 +149,26 @@ public class buyFreezeTimeCubeBtn : MonoBehaviour
 	
 	public void On()
 	{
-		m_duplicateCubeOn.renderer.enabled = true;
-		m_duplicateCubeOff.renderer.enabled = false;
+		m_freezeCubeOn.renderer.enabled = true;
+		m_freezeCubeOff.renderer.enabled = false;
 	}
 	
 	public void Off()
 	{
-		m_duplicateCubeOn.renderer.enabled = false;
-		m_duplicateCubeOff.renderer.enabled = true;
+		m_freezeCubeOn.renderer.enabled = false;
+		m_freezeCubeOff.renderer.enabled = true;
 	}
 
 	public void Vaild()
 	{
-		m_duplicateCubeOff.GetComponent<exSprite> ().color = m_validColor;
-		m_duplicateCubeOff.transform.localPosition = new Vector3 (0, 0, 1);
+		m_freezeCubeOff.GetComponent<exSprite> ().color = m_validColor;
+		m_freezeCubeOff.transform.localPosition = new Vector3 (0, 0, 1);
 	}
 	
 	public void Invaild()
 	{
-		m_duplicateCubeOff.GetComponent<exSprite> ().color = m_invalidColor;
-		m_duplicateCubeOff.transform.localPosition = new Vector3 (0, 0, -201);
+		m_freezeCubeOff.GetComponent<exSprite> ().color = m_invalidColor;
+		m_freezeCubeOff.transform.localPosition = new Vector3 (0, 0, -201);
 	}
 
 }

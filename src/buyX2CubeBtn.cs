@@ -10,8 +10,8 @@ public class buyX2CubeBtn : MonoBehaviour
 	public Camera uiCamera;
 	public BuyCubesLogic BCL;
 	public AudioClip pressSFX;
-	static GameObject m_powerCubeOn;
-	static GameObject m_powerCubeOff;
+	static GameObject m_x2CubeOn;
+	static GameObject m_x2CubeOff;
 
 	public List<Texture2D> JPMat;
 	
@@ -30,11 +30,11 @@ public class buyX2CubeBtn : MonoBehaviour
 			CheckisFree();
 		}
 
-		m_powerCubeOn = GameObject.Find("X2CubeOn_ex2D");
-		m_powerCubeOn.renderer.enabled = false;
+		m_x2CubeOn = GameObject.Find("X2CubeOn_ex2D");
+		m_x2CubeOn.renderer.enabled = false;
 
-		m_powerCubeOff = GameObject.Find("X2CubeOff_ex2D");
-		m_powerCubeOff.renderer.enabled = true;
+		m_x2CubeOff = GameObject.Find("X2CubeOff_ex2D");
+		m_x2CubeOff.renderer.enabled = true;
 		m_invalidColor = new Color (0.5f, 0.5f, 0.5f, 0.5f);
 		m_validColor = new Color (1, 1, 1, 1);
 
@@ -97,12 +97,12 @@ public class buyX2CubeBtn : MonoBehaviour
 						
 				if (Physics.Raycast (ray, out hit)) 
 				{
-					buyX2CubeBtn triBtn = hit.collider.GetComponent<buyX2CubeBtn> ();
-					if (triBtn) {
+					buyX2CubeBtn btn = hit.collider.GetComponent<buyX2CubeBtn> ();
+					if (btn) {
 
 
 
-								triBtn.Touched ();
+								btn.Touched ();
                             }
 				}
 			}
@@ -144,26 +144,26 @@ public class buyX2CubeBtn : MonoBehaviour
 	
 	public void On()
 	{
-		m_powerCubeOn.renderer.enabled = true;
-		m_powerCubeOff.renderer.enabled = false;
+		m_x2CubeOn.renderer.enabled = true;
+		m_x2CubeOff.renderer.enabled = false;
 	}
 	
 	public void Off()
 	{
-		m_powerCubeOn.renderer.enabled = false;
-		m_powerCubeOff.renderer.enabled = true;
+		m_x2CubeOn.renderer.enabled = false;
+		m_x2CubeOff.renderer.enabled = true;
 	}
 
 	public void Vaild()
 	{
-		m_powerCubeOff.GetComponent<exSprite> ().color = m_validColor;
-		m_powerCubeOff.transform.localPosition = new Vector3 (0, 0, 1);
+		m_x2CubeOff.GetComponent<exSprite> ().color = m_validColor;
+		m_x2CubeOff.transform.localPosition = new Vector3 (0, 0, 1);
 	}
 	
 	public void Invaild()
 	{
-		m_powerCubeOff.GetComponent<exSprite> ().color = m_invalidColor;
-		m_powerCubeOff.transform.localPosition = new Vector3 (0, 0, -201);
+		m_x2CubeOff.GetComponent<exSprite> ().color = m_invalidColor;
+		m_x2CubeOff.transform.localPosition = new Vector3 (0, 0, -201);
 	}
 
 }
