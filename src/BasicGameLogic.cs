@@ -851,8 +851,8 @@ public partial class BasicGameLogic : MonoBehaviour {
             curQubeProducePeriod = 0.5f;
 
             // Example: 6000 points in wave 3 gives 0.5 - 2 * 0.06 = 0.38 s.
-            float accuScoreLevel = (float)accumulateScoreSinceRocketHigh / 3000.0f;
-            curQubeProducePeriod -= accuScoreLevel * ((float)rocketHighLevel * 0.02f);
+            float accuScoreLevel = accumulateScoreSinceRocketHigh / 3000.0f;
+            curQubeProducePeriod -= accuScoreLevel * (rocketHighLevel * 0.02f);
         }
 
         if (m_bSpeedUp)
@@ -916,7 +916,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
             GameObject go = null;
             
-            int typeOfQube = (int)UnityEngine.Random.Range(0, TYPES_OF_NORMAL_QUBE);
+            int typeOfQube = UnityEngine.Random.Range(0, TYPES_OF_NORMAL_QUBE);
 
             if (m_bCashPlayMode)
             {
@@ -953,7 +953,7 @@ public partial class BasicGameLogic : MonoBehaviour {
                 // Endless mode with no purchases picks any of the 8 specials at random.
                 if (m_bInfinityMode && GlobalConfigObject.GetPurchasedCubeID().Count == 0)
                 {
-                    spQubeIdx = (int)UnityEngine.Random.Range(0, 8);
+                    spQubeIdx = UnityEngine.Random.Range(0, 8);
                 }
                 Debug.Log("spQubeIdx : " + spQubeIdx.ToString());
                 
@@ -1217,7 +1217,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
         QubeObject qo = go.GetComponent<QubeObject>();
 
-        int typeOfQube = (int)UnityEngine.Random.Range(0, TYPES_OF_NORMAL_QUBE);
+        int typeOfQube = UnityEngine.Random.Range(0, TYPES_OF_NORMAL_QUBE);
 
         if (qo)
         {
@@ -1371,7 +1371,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
         Destroy(qubeObj.gameObject);
 
-        for (int startY = j - 4, nj = startY; nj <= j + 4; ++nj)
+        for (int nj = j - 4; nj <= j + 4; ++nj)
         {
             if (nj >= NUM_OF_ROW || nj < 0)
             {
@@ -1383,7 +1383,7 @@ public partial class BasicGameLogic : MonoBehaviour {
             int rangeX = 4 - Mathf.Abs(nj - j);
 
 
-            for (int startX = i - rangeX, ni = startX; ni <= i + rangeX; ++ni)
+            for (int ni = i - rangeX; ni <= i + rangeX; ++ni)
             {
                 if (ni >= NUM_OF_COL || ni < 0)
                 {
@@ -1714,7 +1714,7 @@ public partial class BasicGameLogic : MonoBehaviour {
                 // rocket high starts and runs for rocketHighTime seconds.
                 if (!inRocketHigh)
                 {
-                    float rate = (float)rocketHighEnergy / (infiniteLevelGap * (float)rocketHighLevel);
+                    float rate = rocketHighEnergy / (infiniteLevelGap * rocketHighLevel);
                     if (rate > 1)
                     {
                         rate = 1;
@@ -1733,7 +1733,7 @@ public partial class BasicGameLogic : MonoBehaviour {
                         rocketHighTimePass = rocketHighTime;
                     }
 
-                    scale = new Vector2((1.0f - (float)rocketHighTimePass / (float)rocketHighTime) * TIMER_BAR_X_SCALE, TIMER_BAR_Y_SCALE);
+                    scale = new Vector2((1.0f - rocketHighTimePass / rocketHighTime) * TIMER_BAR_X_SCALE, TIMER_BAR_Y_SCALE);
                 }
             }
 
@@ -1826,7 +1826,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
                 // Integer division drops each partial 3000 points. Example: 5999 points in wave 2
                 // gives 0.5 - 1 * 0.04 = 0.46.
-                QubeProducePeriod = 0.5f - (accumulateScoreSinceRocketHigh / 3000) * ((float)rocketHighLevel * 0.02f);
+                QubeProducePeriod = 0.5f - (accumulateScoreSinceRocketHigh / 3000) * (rocketHighLevel * 0.02f);
             }
         }
     }
@@ -2045,21 +2045,17 @@ public partial class BasicGameLogic : MonoBehaviour {
     //Puzzle Part
     void PrepareCubeForPuzzle()
     {
-        List<string> QubeSet;
+        List<string> QubeSet = new List<string>();
 
-        List<string> QubeSet2 = new List<string>();
-
-        QubeSet2.Add("E");
-        QubeSet2.Add("E");
-        QubeSet2.Add("E");
-        QubeSet2.Add("E");
-        QubeSet2.Add("RR");
-        QubeSet2.Add("E");
-        QubeSet2.Add("E");
-        QubeSet2.Add("E");
-        QubeSet2.Add("E");
-
-        QubeSet = QubeSet2;
+        QubeSet.Add("E");
+        QubeSet.Add("E");
+        QubeSet.Add("E");
+        QubeSet.Add("E");
+        QubeSet.Add("RR");
+        QubeSet.Add("E");
+        QubeSet.Add("E");
+        QubeSet.Add("E");
+        QubeSet.Add("E");
 
         foreach (string s in QubeSet)
         {
@@ -2156,7 +2152,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
             GameObject go = null;
 
-            int typeOfQube = (int)UnityEngine.Random.Range(0, TYPES_OF_NORMAL_QUBE);
+            int typeOfQube = UnityEngine.Random.Range(0, TYPES_OF_NORMAL_QUBE);
 
             char[] Sig = PuzzleInfo[x].ToCharArray();
 
@@ -2208,7 +2204,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
                 if (m_bInfinityMode && GlobalConfigObject.GetPurchasedCubeID().Count == 0)
                 {
-                    spQubeIdx = (int)UnityEngine.Random.Range(0, 8);
+                    spQubeIdx = UnityEngine.Random.Range(0, 8);
                 }
                 Debug.Log("spQubeIdx : " + spQubeIdx.ToString());
 

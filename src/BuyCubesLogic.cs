@@ -190,8 +190,7 @@ public class BuyCubesLogic : MonoBehaviour {
     /// </summary>
     public static void GetLatestCubeNum()
     {
-        KtServer S = GameObject.Find("ktServerMgr_Dummy").GetComponent<KtServer>();
-        S.GetLatsetCubeNum();
+        GameObject.Find("ktServerMgr_Dummy").GetComponent<KtServer>().GetLatsetCubeNum();
     }
     public void SetLatestCubeNum(int nCubes)
     {
@@ -322,7 +321,6 @@ public class BuyCubesLogic : MonoBehaviour {
         {
             m_InfoGUI.SetSprite(A, A.GetIndexByName("Text_SPCube-1" + langSuffix), true);
             SetBigCubeIn(b_explosionCube);
-            A.GetIndexByName("Text_SPCube-1" + langSuffix);
             SetSmallCuneTo(s_explosionCube, A.elements[A.GetIndexByName("Text_SPCube-1" + langSuffix)].trimRect.width);
         }
         else if (CubeID == 7)

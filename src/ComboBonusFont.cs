@@ -41,7 +41,7 @@ public class ComboBonusFont : MonoBehaviour
             phaseProgress += Time.fixedDeltaTime;
             if (!phase1)
             {
-                Line1.enabled = true; ;
+                Line1.enabled = true;
                 // With 4 combos, the bonus is 4 × 25 = 100.
                 ComboScore = BasicGameLogic.GetComboTimes() * 25;
                 Line2.text = ComboScore.ToString();
@@ -71,7 +71,7 @@ public class ComboBonusFont : MonoBehaviour
                 BasicGameLogic.UpdateGameScore(true);
             }
             // The score dummy is pinned in place every frame while the sequence runs.
-            ScoreDummy.transform.position = new Vector3(0, -130, 100.0f);;
+            ScoreDummy.transform.position = new Vector3(0, -130, 100.0f);
         }
         if (AddingScore)
         {

@@ -58,7 +58,7 @@ public class LeaderBoardContents : MonoBehaviour
     {
         m_Data.Rank = R;
         m_Data.Name = N;
-        m_Data.Score = S;;
+        m_Data.Score = S;
         m_Data.userName = Username;
         rank_ex.text = m_Data.Rank;
         name_ex.text = m_Data.Name;
@@ -105,7 +105,7 @@ public class LeaderBoardContents : MonoBehaviour
     {
         m_Data.Rank = R;
         m_Data.Name = N;
-        m_Data.Score = S;;
+        m_Data.Score = S;
        
         rank_ex.text = m_Data.Rank;
 
@@ -156,7 +156,7 @@ public class LeaderBoardContents : MonoBehaviour
     {
         m_Data.Rank = R;
         m_Data.Name = N;
-        m_Data.Score = S;;
+        m_Data.Score = S;
 
         rank_ex.text = m_Data.Rank;
         name_ex.text = m_Data.Name;

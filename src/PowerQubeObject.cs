@@ -31,9 +31,7 @@ public class PowerQubeObject : MonoBehaviour
     public GameObject PowerModeScreenEffect()
     {
         // Nothing here destroys the returned instance; the caller has to track it.
-        GameObject effect = Instantiate(m_powerModeScreenEffect, m_powerModeScreenEffect.transform.position, m_powerModeScreenEffect.transform.rotation) as GameObject;
-
-        return effect;
+        return Instantiate(m_powerModeScreenEffect, m_powerModeScreenEffect.transform.position, m_powerModeScreenEffect.transform.rotation) as GameObject;
     }
 
     public void PauseSFX()

@@ -76,7 +76,6 @@ public class QuitBtn : MonoBehaviour
 					RaycastHit hit;
 					if (Physics.Raycast(ray, out hit))
 					{
-						GameObject aa = hit.collider.gameObject;
 						QuitBtn objColl = hit.collider.GetComponent<QuitBtn>();
 						if (objColl)
 						{

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class RCBGFX : MonoBehaviour
 {
-    public RCBGFX()
-		: base()
-	{ }
-	
     // Use this for initialization
     void Awake()
     {
