@@ -24,6 +24,6 @@ public class AdsLogic : MonoBehaviour
             return;
 
         m_bGone = true;
-        Application.LoadLevel(1);
+        Application.LoadLevel((int)BasicGameLogic.LEVELS.LEVEL_MENU);
     }
 }

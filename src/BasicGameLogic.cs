@@ -1371,7 +1371,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
         Destroy(qubeObj.gameObject);
 
-        for (int nj = j - 4; nj <= j + 4; ++nj)
+        for (int nj = j - BlackholeRange; nj <= j + BlackholeRange; ++nj)
         {
             if (nj >= NUM_OF_ROW || nj < 0)
             {
@@ -1380,7 +1380,7 @@ public partial class BasicGameLogic : MonoBehaviour {
 
             // Width narrows with vertical distance: 4 cells on the cube's own row, 0 at 4 rows
             // away.
-            int rangeX = 4 - Mathf.Abs(nj - j);
+            int rangeX = BlackholeRange - Mathf.Abs(nj - j);
 
 
             for (int ni = i - rangeX; ni <= i + rangeX; ++ni)
@@ -1998,7 +1998,7 @@ public partial class BasicGameLogic : MonoBehaviour {
         m_scoreBtnGUI.GetComponent<ScoreBtn>().Enable();
 
         if (GlobalConfigObject.GetGameMode() == GlobalConfigObject.GameMode.ONEMIN)
-            m_shareBtnGUI.transform.position = new Vector3(0.0f, UP_LEFT_QUBE_X, 100.0f);
+            m_shareBtnGUI.transform.position = new Vector3(0.0f, -240.0f, 100.0f);
 
         Time.timeScale = 0.0f;
     }

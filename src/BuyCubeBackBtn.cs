@@ -55,7 +55,7 @@ public class BuyCubeBackBtn : MonoBehaviour {
                 if (m_fTime > m_backDelayTime)
                 {
                     // The flag is cleared right after loading so this branch runs only once.
-                    Application.LoadLevel(1);
+                    Application.LoadLevel((int)BasicGameLogic.LEVELS.LEVEL_MENU);
 
                     m_fTime = 0.0f;
 

@@ -148,6 +148,6 @@ public class BuyPowCubeBtn : MonoBehaviour
 	{
 		m_powerCubeOff.GetComponent<exSprite>().color = m_invalidColor;
 		// Moving it to z -201 seems to put the greyed sprite in front of the button.
-		m_powerCubeOff.transform.localPosition = new Vector3(0,0,-200-1);
+		m_powerCubeOff.transform.localPosition = new Vector3(0,0,-201);
 	}
 }

@@ -145,6 +145,6 @@ public class BuyTrigCubeBtn : MonoBehaviour
     public void Invaild()
     {
         m_triggerCubeOff.GetComponent<exSprite>().color = m_invalidColor;
-        m_triggerCubeOff.transform.localPosition = new Vector3(0, 0, -200 - 1);
+        m_triggerCubeOff.transform.localPosition = new Vector3(0, 0, -201);
     }
 }

@@ -47,8 +47,8 @@ public class CarriedQube : MonoBehaviour
                 {
                     // Cubes are roughly 60 units tall, so a 30-unit half-height on each side means
                     // the two cubes are touching.
-                    if (	m_qubeObject.transform.position.y + 30.0f >= 
-						    _qubeObj.transform.position.y - 30.0f )
+                    if (	m_qubeObject.transform.position.y + BasicGameLogic.HALF_QUBE_SIZE >= 
+						    _qubeObj.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE )
 					{
 					_qubeObj.m_qubeStatus = QubeObject.QubeStatus.CARRIED;
                         _qubeObj.GetComponent<CarriedQube>().SetLaunchingQube(m_launchingQubeObj);
@@ -57,15 +57,15 @@ public class CarriedQube : MonoBehaviour
 					Vector3 pos = _qubeObj.transform.position;
 					// The picked-up cube is snapped one cube height above this one so the carried
 					// stack stays contiguous.
-					pos.y = m_qubeObject.transform.position.y + 60.0f;
+					pos.y = m_qubeObject.transform.position.y + BasicGameLogic.QUBE_SIZE;
 					_qubeObj.transform.position = pos;
                     }
                 }
                 else if (	QubeObject.QubeStatus.DROP == _qubeObj.m_qubeStatus || 
                             QubeObject.QubeStatus.NONE == _qubeObj.m_qubeStatus) 
                 {
-                    if (	m_qubeObject.transform.position.y + 30.0f >= 
-						    _qubeObj.transform.position.y - 30.0f)
+                    if (	m_qubeObject.transform.position.y + BasicGameLogic.HALF_QUBE_SIZE >= 
+						    _qubeObj.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE)
 					{
 					// While the launcher is still rising, a cube it hits is scored and costs one
 					// unit of power. Once it has stopped, the cube is carried instead.
@@ -89,8 +89,8 @@ public class CarriedQube : MonoBehaviour
                 }
                 else if (QubeObject.QubeStatus.LAUNCHING == _qubeObj.m_qubeStatus)
                 {
-                    if (m_qubeObject.transform.position.y + 30.0f >=
-                        _qubeObj.transform.position.y - 30.0f && speed > 0.0f)
+                    if (m_qubeObject.transform.position.y + BasicGameLogic.HALF_QUBE_SIZE >=
+                        _qubeObj.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE && speed > 0.0f)
                     {
                         launchingQubeSc.Combo(_qubeObj);
                     }

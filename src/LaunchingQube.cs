@@ -175,7 +175,7 @@ public class LaunchingQube : MonoBehaviour
                     {
                         // 如果那个qube的下边给目前的qube挨上了，则立刻将它挂载到当前的发射qube上
                         // 目前规则：发射qube的下沿大于等于挂载qube的上沿，则开始挂载
-                        if (transform.position.y + 30f >= checkedQube.transform.position.y - 30f)
+                        if (transform.position.y + BasicGameLogic.HALF_QUBE_SIZE >= checkedQube.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE)
                         {
                             // 立刻将那个qube置为发射状态
                             checkedQube.m_qubeStatus = QubeObject.QubeStatus.CARRIED;
@@ -198,7 +198,7 @@ public class LaunchingQube : MonoBehaviour
                             checkedQube.m_qubeStatus == QubeObject.QubeStatus.NONE)
                     {
                         // 用目前下降的qube去判断这个qube是否接触到下者Qube
-                        if (transform.position.y + 30f >= checkedQube.transform.position.y - 30f)
+                        if (transform.position.y + BasicGameLogic.HALF_QUBE_SIZE >= checkedQube.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE)
                         {
                             // 被挂载的qube打分
                             if (m_EnergyProps.m_launchSpeed > 0)
@@ -233,7 +233,7 @@ public class LaunchingQube : MonoBehaviour
                     {
                         // Only a rising block can combo another launching block; a falling one
                         // passes through.
-                        if (transform.position.y + 30f >= checkedQube.transform.position.y - 30f && m_EnergyProps.m_launchSpeed > 0)
+                        if (transform.position.y + BasicGameLogic.HALF_QUBE_SIZE >= checkedQube.transform.position.y - BasicGameLogic.HALF_QUBE_SIZE && m_EnergyProps.m_launchSpeed > 0)
                             Combo(checkedQube);
                     }
                     else if (checkedQube.m_qubeStatus == QubeObject.QubeStatus.CARRIED)
@@ -262,8 +262,8 @@ public class LaunchingQube : MonoBehaviour
         launchFireGameObj.transform.parent = gameObject.transform;
         SoundSystem.PlaySFX(launchSFX);
 
-        // Mode 0 adds a one second effect on launch only; speed is set elsewhere.
-        if (BasicGameLogic.ModesInfo[0].isModeOn)
+        // Power mode adds a one second effect on launch only; speed is set elsewhere.
+        if (BasicGameLogic.ModesInfo[(int)BasicGameLogic.ModeType.POWER].isModeOn)
         {
             GameObject go = Instantiate(m_MegaLaunchFX, pos, Quaternion.Euler(90, 0, 0)) as GameObject;
             Destroy(go, 1f);
@@ -561,7 +561,7 @@ public class LaunchingQube : MonoBehaviour
         // 360, 420, 480.
         comboObj.SetBonusPoint(++bonusPoint);
         // 设置被挂载qube的位置
-        comboHeight += 60f;
+        comboHeight += BasicGameLogic.QUBE_SIZE;
         Vector3 dstPos = comboObj.transform.position;
         dstPos.y = comboHeight;
         comboObj.transform.position = dstPos;
@@ -578,7 +578,7 @@ public class LaunchingQube : MonoBehaviour
 
                 // 设置被挂载qube的位置
                 comboObjCarriedNode.m_qube.SetBonusPoint(++bonusPoint);
-                comboHeight += 60f;
+                comboHeight += BasicGameLogic.QUBE_SIZE;
                 dstPos = comboObjCarriedNode.m_qube.transform.position;
                 dstPos.y = comboHeight;
                 comboObjCarriedNode.m_qube.transform.position = dstPos;
@@ -593,7 +593,7 @@ public class LaunchingQube : MonoBehaviour
 
                         // 设置被挂载qube的位置
                         comboObjCarriedNode.m_qube.SetBonusPoint(++bonusPoint);
-                        comboHeight += 60f;
+                        comboHeight += BasicGameLogic.QUBE_SIZE;
                         dstPos = comboObjCarriedNode.m_qube.transform.position;
                         dstPos.y = comboHeight;
                         comboObjCarriedNode.m_qube.transform.position = dstPos;

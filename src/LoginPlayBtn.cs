@@ -60,7 +60,7 @@ public class LoginPlayBtn : MonoBehaviour
 		            // scene name.
 		            if (GotoTestingScene.Length==0)
 		            {
-		                Application.LoadLevel(1);
+		                Application.LoadLevel((int)BasicGameLogic.LEVELS.LEVEL_MENU);
 		            }
 		            else
 		            {

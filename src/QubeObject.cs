@@ -537,7 +537,7 @@ public class QubeObject : MonoBehaviour
 			GameObject fx = Instantiate(TappedFX,transform.position,Quaternion.identity) as GameObject;
 			fx.transform.parent = transform;
 			// The effect is parented to the cube at local z 0.07.
-			fx.transform.localPosition = new Vector3(0,0,70f/1000f);
+			fx.transform.localPosition = new Vector3(0,0,0.07f);
 		}
 	}
 

@@ -58,7 +58,7 @@ public class QuitBtn : MonoBehaviour
 					BasicGameLogic.SetGameCubes(0);
 					BasicGameLogic.AllQubeRollBack();
 					
-					Application.LoadLevel(1);
+					Application.LoadLevel((int)BasicGameLogic.LEVELS.LEVEL_MENU);
 					
 					// Restores normal time whatever it was, for example 0 while paused.
 					Time.timeScale = 1;

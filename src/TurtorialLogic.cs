@@ -56,7 +56,7 @@ public class TurtorialLogic : MonoBehaviour {
 			NextPageCountDown += Time.deltaTime;
 			if(NextPageCountDown >= 1.0f)
 			{
-				Application.LoadLevel(1);
+				Application.LoadLevel((int)BasicGameLogic.LEVELS.LEVEL_MENU);
 			}
 		}
 		
